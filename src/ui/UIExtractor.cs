@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using meldenex.industry;
 using meldenex.control;
 using meldenex.data;
+using meldenex.data.building;
 using meldenex.control.platforms;
 using DG.Tweening;
 using meldenex.map;

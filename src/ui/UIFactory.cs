@@ -4,6 +4,7 @@ using TMPro;
 using meldenex.industry;
 using meldenex.control;
 using meldenex.data;
+using meldenex.data.building;
 using meldenex.ui.building;
 using meldenex.ui.components;
 using meldenex.utils;

@@ -1,0 +1,8 @@
+using UnityEngine;
+using meldenex.data;
+
+namespace meldenex.assets {
+	public interface IGraphicAssets {
+		Sprite GetDrill(ResourceType type);
+	}
+}

@@ -1,0 +1,99 @@
+using UnityEngine;
+using meldenex.assets;
+using meldenex.control.platforms;
+using meldenex.data;
+using meldenex.data.location;
+using meldenex.industry;
+using meldenex.industry.cards;
+using meldenex.industry.transport;
+using meldenex.map;
+using meldenex.ui;
+
+namespace meldenex.control {
+    public class GameControl: MonoBehaviour {
+        public static GameControl game;
+
+        public GameSparksControl gameSparks;
+        public Values values;
+        public UIGame uiGame;
+        public TouchCamera touchCamera;
+
+        public Map map;
+        public GameData gameData;
+        public PlayerCards cards;
+        public Tile currentTile;
+        public int buyAmount;
+
+        public int GetBuyAmount(int level) {
+            throw new System.NotImplementedException();
+        }
+
+        public bool InScreen(Coords coords) {
+            throw new System.NotImplementedException();
+        }
+
+        public void AddDirectMovingCargo(ExtractorBuilding source, Building target, ResourceType type, long amount) {
+            throw new System.NotImplementedException();
+        }
+
+        public void SelectNone() {
+            throw new System.NotImplementedException();
+        }
+
+        public void OnSelectTile(Tile tile) {
+            throw new System.NotImplementedException();
+        }
+
+        public void OnHighlightTile(Tile tile) {
+            throw new System.NotImplementedException();
+        }
+
+        public void DeleteSelectMode() {
+            throw new System.NotImplementedException();
+        }
+
+        public void TileSelectMode() {
+            throw new System.NotImplementedException();
+        }
+
+        public void OpenCards(ICardReceiver receiver) {
+            throw new System.NotImplementedException();
+        }
+
+        public void ActivateBooster(BoosterType type) {
+            throw new System.NotImplementedException();
+        }
+
+        public void Create(BuildingType type, ResourceType resource) {
+            throw new System.NotImplementedException();
+        }
+
+        public void Save() {
+            throw new System.NotImplementedException();
+        }
+
+        public void SaveRemote() {
+            throw new System.NotImplementedException();
+        }
+
+        public void NewGame() {
+            throw new System.NotImplementedException();
+        }
+
+        public void UpdateTrain(Train train) {
+            throw new System.NotImplementedException();
+        }
+
+        public void RemoveTrain(Train train) {
+            throw new System.NotImplementedException();
+        }
+
+        public void PlayFantastic() {
+            throw new System.NotImplementedException();
+        }
+
+        public void LoadCurrentTask() {
+            throw new System.NotImplementedException();
+        }
+    }
+}

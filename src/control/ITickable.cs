@@ -1,0 +1,5 @@
+namespace meldenex.control {
+    public interface ITickable {
+        void TickUpdate();
+    }
+}

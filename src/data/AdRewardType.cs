@@ -1,0 +1,8 @@
+namespace meldenex.data {
+    public enum AdRewardType {
+        Drill,
+        ResumePlay,
+        TVBoost,
+        Zeppelin
+    }
+}

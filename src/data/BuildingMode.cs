@@ -1,0 +1,8 @@
+namespace meldenex.data {
+    public enum BuildingMode {
+        Store,
+        Sell,
+        Hold,
+        Off
+    }
+}

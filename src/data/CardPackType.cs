@@ -1,0 +1,8 @@
+namespace meldenex.data {
+    public enum CardPackType {
+        FreePack,
+        NormalPack,
+        EpicPack,
+        LegendaryPack
+    }
+}

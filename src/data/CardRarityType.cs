@@ -1,0 +1,9 @@
+namespace meldenex.data {
+    public enum CardRarityType {
+        Normal,
+        Rare,
+        Epic,
+        Legendary,
+        Mythical
+    }
+}

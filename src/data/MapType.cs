@@ -1,0 +1,6 @@
+namespace meldenex.data {
+    public enum MapType {
+        Story,
+        Unlimited
+    }
+}

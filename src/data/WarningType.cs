@@ -1,0 +1,8 @@
+namespace meldenex.data {
+    public enum WarningType {
+        None,
+        Yellow,
+        Red,
+        Off
+    }
+}

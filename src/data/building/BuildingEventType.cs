@@ -1,0 +1,7 @@
+namespace meldenex.data.building {
+    public enum BuildingEventType {
+        UpdateBuilding,
+        Produce,
+        UpdateMode
+    }
+}

@@ -1,0 +1,10 @@
+namespace meldenex.industry.cards
+{
+	public interface ICardReceiver
+	{
+		BuildingType type { get; }
+
+		void ActivateCard(Card card);
+		void DeactivateCard(Card card);
+	}
+}

@@ -1,0 +1,12 @@
+using meldenex.data.location;
+
+namespace meldenex.industry.transport
+{
+	public class TrainStation : TrainTracks
+	{
+		public TrainStation(Tile tile) : base(tile)
+		{
+			throw new System.NotImplementedException();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace meldenex.industry.transport
+{
+	public class TrainStop
+	{
+		public ExtractorBuilding source;
+		public Building target;
+		public bool enabled;
+	}
+}

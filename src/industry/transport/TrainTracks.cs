@@ -1,0 +1,12 @@
+using meldenex.data.location;
+
+namespace meldenex.industry.transport
+{
+	public class TrainTracks : Building
+	{
+		public TrainTracks(Tile tile) : base(tile)
+		{
+			throw new System.NotImplementedException();
+		}
+	}
+}

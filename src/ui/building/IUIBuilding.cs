@@ -1,0 +1,4 @@
+namespace meldenex.ui.building {
+    public interface IUIBuilding {
+    }
+}

@@ -1,0 +1,9 @@
+namespace meldenex.ui.building {
+    public enum TrainEventType {
+        Create,
+        DeleteStation,
+        Delete,
+        Change,
+        ViewStation
+    }
+}
