@@ -550,8 +550,10 @@ namespace meldenex.data.location
                 tile2 = Neighboor(tile, (Direction)(byte)i);
                 if (tile2 != null && tile2.hasBuilding && tile2.building is ExtractorBuilding)
                 {
-                    (tile2.building as ExtractorBuilding).RemoveDirectCargo(building as FactoryBuilding);
+                    (tile2.building as ExtractorBuilding).RemoveDirectCargo(building);
                 }
+                else if (tile2 != null && tile2.hasBuilding && tile2.building is Warehouse)
+                    (tile2.building as Warehouse).RemoveDirectCargo(building);
             }
         }
 

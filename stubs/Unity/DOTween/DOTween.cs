@@ -112,6 +112,10 @@ namespace DG.Tweening {
             return new Tweener(target.rotation.eulerAngles, endValue, duration, v => target.rotation = Quaternion.Euler(v.x, v.y, v.z));
         }
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) {
+            return new Tweener(target.position, endValue, duration, v => target.position = v);
+        }
+
         public static Tweener DOScale(this Transform target, float endValue, float duration) {
             return new Tweener(target.localScale, new Vector3(endValue, endValue, endValue), duration, v => target.localScale = v);
         }
