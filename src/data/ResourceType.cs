@@ -16,6 +16,14 @@ namespace meldenex.data {
         Engineer,
         Passenger,
         Rocket,
-        Freighter
+        Freighter,
+        Planks,
+        CopperWire,
+        IronPlate,
+        Steel,
+        Glass,
+        Circuit,
+        Fuel,
+        Engine
     }
 }

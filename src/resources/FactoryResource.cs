@@ -6,12 +6,19 @@ namespace meldenex.resources {
         public ResourceQuantity ingredient2;
         public bool doubleIngredients;
 
-        public FactoryResource(ResourceType type, int a, int b, int c, int d) {
-            throw new System.NotImplementedException();
+        public FactoryResource(ResourceType type, int baseProduction, double baseCost, double baseCostMultiplier, double baseValue) : base(type, baseProduction, baseCost, baseCostMultiplier, baseValue) {
+            crafted = true;
         }
 
         public void SetIngredients(ResourceType type, int quantity) {
-            throw new System.NotImplementedException();
+            ingredient1 = new ResourceQuantity(type, quantity);
+            doubleIngredients = false;
+        }
+
+        public void SetIngredients(ResourceType type1, int quantity1, ResourceType type2, int quantity2) {
+            SetIngredients(type1, quantity1);
+            ingredient2 = new ResourceQuantity(type2, quantity2);
+            doubleIngredients = true;
         }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using meldenex.data;
 using meldenex.serialize;
@@ -9,28 +10,53 @@ namespace meldenex.resources {
         public bool unlimited;
         public long remainingDeposits;
 
+        // deposits -1: unlimited (crafting tiles)
         public TileResource(ResourceType type, long deposits = 0) {
-            throw new System.NotImplementedException();
+            this.type = type;
+            remainingDeposits = deposits;
+            unlimited = deposits == -1;
         }
 
         public bool DepleteResource(int amount) {
-            throw new System.NotImplementedException();
+            if (unlimited)
+                return false;
+
+            remainingDeposits -= amount;
+            if (remainingDeposits <= 0) {
+                remainingDeposits = 0;
+                depleted = true;
+            }
+            return depleted;
         }
 
         public void IncreaseDepositsCard(float percent) {
-            throw new System.NotImplementedException();
+            if (!unlimited)
+                remainingDeposits = (long)(remainingDeposits * percent);
         }
 
         public void RemoveDepositsCard(float percent) {
-            throw new System.NotImplementedException();
+            if (!unlimited)
+                remainingDeposits = (long)(remainingDeposits / percent);
         }
 
         public Dictionary<string, object> Serialize() {
-            throw new System.NotImplementedException();
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            data.Add(Fields.Type, (int)type);
+            data.Add(Fields.Value, remainingDeposits);
+            data.Add(Fields.IsFull, depleted);
+            return data;
         }
 
         public void Deserialize(Dictionary<string, object> data) {
-            throw new System.NotImplementedException();
+            object obj = null;
+            if (data.TryGetValue(Fields.Type, out obj))
+                type = (ResourceType)Convert.ToInt32(obj);
+            if (data.TryGetValue(Fields.Value, out obj)) {
+                remainingDeposits = Convert.ToInt64(obj);
+                unlimited = remainingDeposits == -1;
+            }
+            if (data.TryGetValue(Fields.IsFull, out obj))
+                depleted = Convert.ToBoolean(obj);
         }
     }
 }
