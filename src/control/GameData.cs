@@ -215,6 +215,7 @@ namespace meldenex.control {
                 lastPauseTime = new System.DateTime(System.Convert.ToInt64(obj));
             }
             tvBoost = boostTVTime > 0;
+            boostGoldMultiplier = tvBoost ? 2 : 1;
         }
     }
 }
