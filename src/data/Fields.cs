@@ -68,6 +68,9 @@ namespace meldenex.data {
         public const string Trains = "Trains";
         public const string Metropolis = "Metropolis";
         public const string Areas = "Areas";
+        public const string Explored = "Explored";
+        public const string GameData = "GameData";
+        public const string Map = "Map";
         public const string Friendliness = "Friendliness";
         public const string IsFull = "IsFull";
     }

@@ -9,7 +9,7 @@ namespace meldenex.industry
 
 		public TaskBuilding(Tile tile, FactoryResource resource) : base(tile, resource)
 		{
-			throw new System.NotImplementedException();
+			friendliness = 1;
 		}
 	}
 }

@@ -6,7 +6,21 @@ namespace meldenex.industry
 	{
 		public UnlockBuilding(Tile tile) : base(tile)
 		{
-			throw new System.NotImplementedException();
+			type = BuildingType.Unlock;
+			name = "Unlock";
+		}
+
+		// Exploring the area behind it costs a key.
+		public void Explore()
+		{
+			Map map = tile.area.map;
+			if (map.keys < 1)
+			{
+				return;
+			}
+
+			map.keys--;
+			(map as StoryMap).ExploreArea(tile.area);
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using meldenex.industry;
 using meldenex.serialize;
@@ -6,6 +7,7 @@ namespace meldenex.data.location
 {
 	public class Area : ISerializable
 	{
+		public static int IDCOUNT = 0;
 		public int id;
 		public Map map;
 		public bool explored;
@@ -17,45 +19,88 @@ namespace meldenex.data.location
 		public Metropolis metropolis;
 		public float productionBoost;
 		public float boost;
+		public List<Tile> tiles;
 
 		public Area(AreaType type, int level, Coords coords)
 		{
-			throw new System.NotImplementedException();
+			id = IDCOUNT++;
+			this.type = type;
+			this.level = level;
+			this.coords = coords;
+			tiles = new List<Tile>();
+			productionBoost = 1;
+			boost = 1;
 		}
 
 		public void AddTile(Tile tile)
 		{
-			throw new System.NotImplementedException();
+			tiles.Add(tile);
+			tile.area = this;
 		}
 
 		public void AddMetropolis(Metropolis metropolis)
 		{
-			throw new System.NotImplementedException();
+			this.metropolis = metropolis;
+			hasMetropolis = true;
 		}
 
 		public void AreaUpdated()
 		{
-			throw new System.NotImplementedException();
+			UpdateBoost();
+			FriendlinessChanged();
 		}
 
+		// A friendlier city makes its area produce and sell more.
 		public void UpdateBoost()
 		{
-			throw new System.NotImplementedException();
+			productionBoost = 1f + metropolis.friendliness * 0.01f;
+			boost = productionBoost;
 		}
 
+		// A tile is reachable when its friendliness level is at most its city's friendliness.
 		public void FriendlinessChanged()
 		{
-			throw new System.NotImplementedException();
+			for (int i = tiles.Count - 1; i >= 0; i--)
+			{
+				tiles[i].hasAccess = hasMetropolis && tiles[i].friendlinessLevel <= metropolis.friendliness;
+				tiles[i].OnTileUpdate();
+			}
 		}
 
 		public Dictionary<string, object> Serialize()
 		{
-			throw new System.NotImplementedException();
+			Dictionary<string, object> data = new Dictionary<string, object>();
+			data.Add(Fields.Id, id);
+			data.Add(Fields.AreaType, (int)type);
+			data.Add(Fields.Row, coords.row);
+			data.Add(Fields.Col, coords.col);
+			data.Add(Fields.Level, level);
+			data.Add(Fields.Explored, explored);
+			if (hasMetropolis)
+			{
+				data.Add(Fields.Metropolis, metropolis.Serialize());
+			}
+			return data;
 		}
 
 		public void Deserialize(Dictionary<string, object> data)
 		{
-			throw new System.NotImplementedException();
+			object obj = null;
+			if (data.TryGetValue(Fields.Id, out obj))
+			{
+				id = Convert.ToInt32(obj);
+				IDCOUNT = Math.Max(IDCOUNT, id + 1);
+			}
+
+			if (data.TryGetValue(Fields.Level, out obj))
+			{
+				level = Convert.ToInt32(obj);
+			}
+
+			if (data.TryGetValue(Fields.Explored, out obj))
+			{
+				explored = Convert.ToBoolean(obj);
+			}
 		}
 	}
 }

@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using System.IO;
+using DG.Tweening;
+using UnityEngine;
+using meldenex.assets;
+using meldenex.control;
+using meldenex.ui;
+using meldenex.ui.components;
+
+namespace meldenex.example {
+    // Unity's part: the scene that holds the game, its Awake and Start, and each frame.
+    public static class Scene {
+        public static GameControl Build(string persistentDataPath) {
+            Application.persistentDataPath = persistentDataPath;
+            DOTween.KillAll();
+
+            GameObject root = new GameObject("GameControl");
+            root.SetActive(false);
+            GameControl game = root.AddComponent<GameControl>();
+
+            Values values = game.values;
+            values.cards.cardData = Data("cards.csv");
+            values.earthValues.resourceData = Data("earth.csv");
+            values.earthValues.drillValues.drillData = Data("drills.csv");
+            values.marsValues.resourceData = Data("mars.csv");
+            values.marsValues.drillValues.drillData = Data("drills.csv");
+
+            game.uiFabricator.slots = new UIFabricatorSlot[0];
+            game.uiTrain.TrainStationItems = new List<UITrainStop>();
+
+            root.SetActive(true);
+
+            // The windows start hidden, their Awake and Start done.
+            for (int i = 0; i < root.transform.childCount; i++) {
+                GameObject child = root.transform.GetChild(i).gameObject;
+                MonoBehaviour window = child.GetComponent<MonoBehaviour>();
+                if (window.GetType().Namespace.StartsWith("meldenex.ui") && !(window is UIGame)) {
+                    child.SendMessage("Start");
+                    child.SetActive(false);
+                }
+            }
+
+            root.SendMessage("Start");
+            return game;
+        }
+
+        public static void Frame(float deltaTime) {
+            Time.deltaTime = deltaTime;
+            GameControl.game.SendMessage("Update");
+            DOTween.ManualUpdate(deltaTime, deltaTime);
+        }
+
+        private static TextAsset Data(string name) {
+            return new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "assets", "data", name)));
+        }
+    }
+}

@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using meldenex.control;
+using meldenex.data;
+using meldenex.data.location;
+using meldenex.example;
+using meldenex.industry;
+using meldenex.map;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace meldenex.tests {
+    public class StartTests {
+        [Fact]
+        public void NewGameMakesTheStartArea() {
+            GameControl game = GameTest.Start();
+            StoryMap map = (StoryMap)game.map;
+            Area start = map.GetArea(0, 0);
+
+            Assert.True(start.explored);
+            Assert.Equal(13 * 13, start.tiles.Count);
+            Assert.All(start.tiles, t => Assert.Contains(t.baseResource.type, game.values.earthValues.rawMaterials));
+            Assert.All(start.tiles, t => Assert.Equal(t.friendlinessLevel <= 2, t.hasAccess));
+            Assert.Same(start.metropolis, map.GetTile(0, 0).building);
+            Assert.Equal(5, map.idAreas.Count);
+            foreach (Area area in map.idAreas.Values.Where(a => a != start)) {
+                Assert.False(area.explored);
+                Assert.Single(area.unlockBuildings, u => u != null && u.tile.building == u && u.tile.area == area);
+            }
+            Assert.Equal(game.values.StartCash, (double)map.cash);
+            Assert.True(game.uiWelcome.gameObject.activeSelf);
+            Assert.False(game.uiResume.gameObject.activeSelf);
+
+            game.uiWelcome.Close.onClick.Invoke();
+            Assert.False(game.uiWelcome.gameObject.activeSelf);
+            Assert.True(game.InScreen(new Coords(0, 0)));
+            Assert.False(game.InScreen(new Coords(0, 13)));
+        }
+
+        [Fact]
+        public void DeliveriesCompleteACityTaskAndItsKeyExploresAnArea() {
+            GameControl game = GameTest.Start();
+            StoryMap map = (StoryMap)game.map;
+            Metropolis city = map.GetArea(0, 0).metropolis;
+            ResourceType task = city.factoryResource.ingredient1.type;
+            Tile tile = map.Neighboor(city.tile, Direction.E);
+            map.mapValues.SetBaseResource(tile, task);
+            ExtractorBuilding extractor = new ExtractorBuilding(tile, map.mapValues.techValues.resources[task]);
+            map.AddBuilding(tile, extractor);
+            game.touchCamera.MoveCameraTo(HexMap.GetPosition(0, 40), false);
+
+            for (int i = 0; i < 200 && map.keys == 0; i++) Scene.Frame(1f);
+
+            Assert.Equal(1, map.keys);
+            Assert.Equal(3, city.friendliness);
+            Assert.Equal(3 * Metropolis.TaskAmount, city.factoryResource.ingredient1.quantity);
+            Assert.Equal(0, city.factoryStorages[city.factoryResource.ingredient1.type].stored);
+            Assert.Equal(city.HasCraftingRequirement(task), extractor.directTransfer.Contains(city));
+
+            Area east = map.GetArea(0, 1), west = map.GetArea(0, -1);
+            game.OnSelectTile(west.unlockBuildings[1].tile);
+            Assert.True(game.uiConfirm.gameObject.activeSelf);
+            game.uiConfirm.confirm.onClick.Invoke();
+            Assert.True(west.explored);
+            Assert.Equal(0, map.keys);
+            Assert.Same(west.metropolis, map.GetTile(0, -13).building);
+            Assert.Equal(13 * 13, west.tiles.Count);
+            Assert.Equal(8, map.idAreas.Count);
+            Assert.Equal(3, east.level);
+
+            game.OnSelectTile(east.unlockBuildings[0].tile);
+            game.uiConfirm.confirm.onClick.Invoke();
+            Assert.False(east.explored);
+        }
+
+        [Fact]
+        public void SavedGameLoadsBackWithOfflineEarnings() {
+            string folder = GameTest.NewFolder();
+            GameControl game = GameTest.Start(folder);
+            Map map = game.map;
+            Metropolis city = map.GetArea(0, 0).metropolis;
+            city.AddResource(city.factoryResource.ingredient1.type, 40);
+            Tile tile = map.Neighboor(city.tile, Direction.W);
+            ExtractorBuilding extractor = new ExtractorBuilding(tile, map.mapValues.techValues.resources[tile.resource.type]);
+            map.AddBuilding(tile, extractor);
+            extractor.IncreaseLevel(2);
+            extractor.mode = BuildingMode.Hold;
+            map.AddCash(1234.5, false);
+            game.gameData.crystals = 7;
+            game.Save();
+            string before = Snapshot(game);
+
+            string file = Path.Combine(folder, "save.json");
+            JObject save = JObject.Parse(File.ReadAllText(file));
+            save["Map"]["LastTimeStamp"] = DateTime.Now.AddHours(-20).Ticks.ToString();
+            File.WriteAllText(file, save.ToString());
+
+            GameControl loaded = GameTest.Start(folder);
+            Assert.NotSame(map, loaded.map);
+            Assert.Equal(before, Snapshot(loaded));
+            Assert.False(loaded.uiWelcome.gameObject.activeSelf);
+            Assert.True(loaded.uiResume.gameObject.activeSelf);
+            Assert.Equal("You were away for 720 minutes", loaded.uiResume.TimeLabel.text);
+            Assert.Equal("0", loaded.uiResume.EarningLabel.text);
+        }
+
+        private static string Snapshot(GameControl game) {
+            Map map = game.map;
+            StringBuilder sb = new StringBuilder(JsonConvert.SerializeObject(game.gameData.Serialize()));
+            sb.Append(map.cash + " " + map.keys + " " + map.seed);
+            foreach (Area a in map.idAreas.Values.OrderBy(a => a.id))
+                sb.Append(string.Join(",", "\nA", a.id, a.type, a.level, a.explored, a.coords.row, a.coords.col, a.tiles.Count, a.boost));
+            foreach (Tile t in map.idTiles.Values.OrderBy(t => t.id)) {
+                sb.Append(string.Join(",", "\nT", t.id, t.type, t.coords.row, t.coords.col, t.area.id, t.friendlinessLevel, t.hasAccess, t.resource.type, t.resource.remainingDeposits));
+                if (t.hasBuilding)
+                    sb.Append(string.Join(",", "", t.building.type, t.building.level, t.building.mode));
+            }
+            foreach (Metropolis m in map.metropolisBuildings) {
+                ResourceType task = m.factoryResource.ingredient1.type;
+                sb.Append(string.Join(",", "\nM", m.friendliness, task, m.factoryResource.ingredient1.quantity, m.factoryStorages[task].stored));
+            }
+            return sb.ToString();
+        }
+    }
+}
