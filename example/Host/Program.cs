@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using meldenex.control;
 using meldenex.data.location;
+using meldenex.industry;
 using meldenex.utils;
 
 namespace meldenex.example {
@@ -11,13 +12,18 @@ namespace meldenex.example {
             GameControl game = Scene.Build(Path.Combine(Path.GetTempPath(), "Meldenex"));
 
             if (game.uiResume.gameObject.activeSelf) {
-                Console.WriteLine("Loaded the save. " + game.uiResume.TimeLabel.text + " (" + game.uiResume.amount.FormatNumber(false) + " offline earnings: cash " + game.uiResume.EarningLabel.text + ")");
+                Console.WriteLine("Loaded the save. " + game.uiResume.TimeLabel.text + ", offline earnings: " + game.uiResume.EarningLabel.text);
             } else {
-                Console.WriteLine("New game. Welcome panel shown: " + game.uiWelcome.gameObject.activeSelf);
+                Console.WriteLine("New game, welcome panel shown: " + game.uiWelcome.gameObject.activeSelf + ", " + game.map.idTiles.Count + " tiles");
                 foreach (Area area in game.map.idAreas.Values) {
-                    Console.WriteLine("Area " + area.type + " at " + area.coords.row + "," + area.coords.col + " level " + area.level + (area.explored ? ", explored, city at " + area.metropolis.tile.coords.row + "," + area.metropolis.tile.coords.col : ", unexplored"));
+                    Console.Write("Area " + area.type + " at " + area.coords.row + "," + area.coords.col + ", level " + area.level);
+                    if (area.explored) {
+                        Metropolis city = area.metropolis;
+                        Console.WriteLine(", explored: " + area.tiles.FindAll(t => t.hasAccess).Count + " of " + area.tiles.Count + " tiles reachable, city at " + city.tile.coords.row + "," + city.tile.coords.col + " asks for " + city.factoryResource.ingredient1.quantity + " " + city.factoryResource.ingredient1.type);
+                    } else {
+                        Console.WriteLine(", unexplored");
+                    }
                 }
-                Console.WriteLine(game.map.idTiles.Count + " tiles");
             }
 
             for (int second = 1; second <= 5; second++) {

@@ -236,7 +236,9 @@ namespace meldenex.control {
             map = new StoryMap(UnityEngine.Random.Range(1, int.MaxValue), MapAreaType.Earth);
             map.InitMap();
             map.cash = values.StartCash;
+            gameData.mapArea = MapAreaType.Earth;
             uiWelcome.gameObject.SetActive(true);
+            Save();
         }
 
         public void UpdateTrain(Train train) {
