@@ -30,16 +30,7 @@ namespace meldenex.example {
 
             root.SetActive(true);
 
-            // The windows start hidden, their Awake and Start done.
-            for (int i = 0; i < root.transform.childCount; i++) {
-                GameObject child = root.transform.GetChild(i).gameObject;
-                MonoBehaviour window = child.GetComponent<MonoBehaviour>();
-                if (window.GetType().Namespace.StartsWith("meldenex.ui") && !(window is UIGame)) {
-                    child.SendMessage("Start");
-                    child.SetActive(false);
-                }
-            }
-
+            HideWindows(root.transform, true);
             root.SendMessage("Start");
             return game;
         }
@@ -48,6 +39,19 @@ namespace meldenex.example {
             Time.deltaTime = deltaTime;
             GameControl.game.SendMessage("Update");
             DOTween.ManualUpdate(deltaTime, deltaTime);
+        }
+
+        // The windows start hidden, their Awake and Start done: the screens under the game and every window within.
+        private static void HideWindows(Transform parent, bool screens) {
+            for (int i = 0; i < parent.childCount; i++) {
+                GameObject child = parent.GetChild(i).gameObject;
+                HideWindows(child.transform, false);
+                MonoBehaviour window = child.GetComponent<MonoBehaviour>();
+                if (window is UIWindow || window is UIVisible || screens && window != null && window.GetType().Namespace.StartsWith("meldenex.ui") && !(window is UIGame)) {
+                    child.SendMessage("Start");
+                    child.SetActive(false);
+                }
+            }
         }
 
         private static TextAsset Data(string name) {
