@@ -3,6 +3,7 @@ using System.IO;
 using DG.Tweening;
 using UnityEngine;
 using meldenex.assets;
+using meldenex.assets.values;
 using meldenex.control;
 using meldenex.ui;
 using meldenex.ui.components;
@@ -24,6 +25,9 @@ namespace meldenex.example {
             values.earthValues.drillValues.drillData = Data("drills.csv");
             values.marsValues.resourceData = Data("mars.csv");
             values.marsValues.drillValues.drillData = Data("drills.csv");
+
+            // The scene's art holder for the tile, building and drill sprites
+            values.graphicAssets = values.gameObject.AddComponent<EarthGraphicAssets>();
 
             game.uiFabricator.slots = new UIFabricatorSlot[0];
             game.uiTrain.TrainStationItems = new List<UITrainStop>();

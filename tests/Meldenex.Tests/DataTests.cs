@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using meldenex.assets;
 using meldenex.assets.values;
+using meldenex.control;
 using meldenex.data;
 using meldenex.data.location;
 using meldenex.resources;
@@ -54,9 +55,8 @@ namespace meldenex.tests {
 
         [Fact]
         public void TileResourceDepletesAndReplenishes() {
-            MapValues earth = Earth();
-            Tile tile = new Tile(TileType.ForestPlain, new Coords(0, 0));
-            earth.SetBaseResource(tile, ResourceType.Coal);
+            Tile tile = GameTest.Start().map.GetTile(1, 1);
+            Assert.Equal(10000, tile.resource.remainingDeposits);
             tile.resource.IncreaseDepositsCard(1.5f);
             Assert.Equal(15000, tile.resource.remainingDeposits);
             tile.resource.RemoveDepositsCard(1.5f);
@@ -67,9 +67,9 @@ namespace meldenex.tests {
             TileResource loaded = new TileResource(ResourceType.NULL);
             loaded.Deserialize(tile.baseResource.Serialize());
             Assert.True(loaded.depleted);
-            Assert.Equal(ResourceType.Coal, loaded.type);
+            Assert.Equal(tile.resource.type, loaded.type);
 
-            earth.SetBaseResource(tile, tile.resource.type);
+            tile.ReplenishDepletedResource();
             Assert.False(tile.DepleteResource(6000));
             TileResource crafting = new TileResource(ResourceType.Steel, -1);
             Assert.False(crafting.DepleteResource(int.MaxValue));
@@ -102,6 +102,50 @@ namespace meldenex.tests {
                 }
             }
             Assert.True(seen.Count > 2);
+        }
+
+        [Fact]
+        public void GameDataChangesAndSurvivesSaveAndLoad() {
+            string folder = GameTest.NewFolder();
+            GameControl game = GameTest.Start(folder);
+            GameData data = game.gameData;
+            data.crystals = 10;
+            data.ReduceCrystals(4);
+            data.AddTVBoost(120);
+            data.DecreaseTVBoost(20);
+            data.AddDrill(ResourceType.Gold);
+            data.AddDrill(ResourceType.Gold);
+            data.UseDrill(ResourceType.Gold);
+            data.normalPacks = 2;
+            data.startTimeStamp = System.DateTime.Now.AddHours(-1);
+            Assert.Equal(2, data.CardPackNum(CardPackType.NormalPack));
+            Assert.Equal(2, data.boostGoldMultiplier);
+            game.Save();
+
+            data = GameTest.Start(folder).gameData;
+            Assert.Equal(6, (int)data.crystals);
+            Assert.Equal(100, data.boostTVTime);
+            Assert.Equal(2, data.boostGoldMultiplier);
+            Assert.Equal(1, data.GetDrills(ResourceType.Gold));
+            Assert.InRange(data.PlaySeconds(), 3600, 3700);
+            data.DecreaseTVBoost(100);
+            Assert.Equal(1, data.boostGoldMultiplier);
+        }
+
+        [Fact]
+        public void EarthGraphicAssetsGiveTheSpriteOfEachThing() {
+            GameControl game = GameTest.Start();
+            EarthGraphicAssets art = (EarthGraphicAssets)game.values.graphicAssets;
+            Assert.Same(art.spriteDrillGold, game.values.graphicAssets.GetDrill(ResourceType.Gold));
+            Assert.Null(art.GetDrill(ResourceType.Rocket));
+            Assert.Same(art.spriteTileSnowHills2, art.GetSprite(TileType.SnowHills, 2));
+            Assert.Same(art.ZeppelinSE, art.GetZeppelin(1));
+            Assert.Same(art.spriteTrainEW, art.GetTrain(Direction.W));
+            Assert.Same(art.spriteTrainSENW, art.GetTrainMid(Direction.SW));
+            SpriteRenderer building = new SpriteRenderer(), tile = new SpriteRenderer();
+            art.SetTile(BuildingType.Metropolis, building, tile, 3);
+            Assert.Same(art.spriteTileMetropolisLevel3, building.sprite);
+            Assert.Same(art.spriteTileBuilding, tile.sprite);
         }
     }
 }
