@@ -16,7 +16,7 @@ namespace meldenex.industry
 		public Warehouse(Tile tile) : base(tile)
 		{
 			type = BuildingType.Warehouse;
-			name = "Warehouse" + id;
+			name = "Warehouse";
 			storages = new Dictionary<ResourceType, Storage>();
 			storageTypes = new List<ResourceType>();
 			directTransfer = new List<Building>();
