@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using meldenex.assets;
 using meldenex.control.platforms;
@@ -8,6 +9,8 @@ using meldenex.industry.cards;
 using meldenex.industry.transport;
 using meldenex.map;
 using meldenex.ui;
+using meldenex.ui.building;
+using meldenex.ui.panels;
 
 namespace meldenex.control {
     public class GameControl: MonoBehaviour {
@@ -17,12 +20,17 @@ namespace meldenex.control {
         public Values values;
         public UIGame uiGame;
         public TouchCamera touchCamera;
+        public UITrain uiTrain;
 
         public Map map;
         public GameData gameData;
         public PlayerCards cards;
         public Tile currentTile;
         public int buyAmount;
+
+        void Awake() {
+            uiTrain.routeEvent += OnRouteEvent;
+        }
 
         public int GetBuyAmount(int level) {
             throw new System.NotImplementedException();
@@ -65,7 +73,21 @@ namespace meldenex.control {
         }
 
         public void Create(BuildingType type, ResourceType resource) {
-            throw new System.NotImplementedException();
+            switch (type) {
+                case BuildingType.Station:
+                    map.AddBuilding(currentTile, new TrainStation(currentTile));
+                    break;
+                case BuildingType.Tracks:
+                    map.AddBuilding(currentTile, new TrainTracks(currentTile));
+                    break;
+                case BuildingType.Train:
+                    if (currentTile.building is TrainStation) {
+                        Train train = new Train();
+                        train.CreatePath(new List<TrainStation>() { currentTile.building as TrainStation });
+                        map.AddTrain(train);
+                    }
+                    break;
+            }
         }
 
         public void Save() {
@@ -81,11 +103,22 @@ namespace meldenex.control {
         }
 
         public void UpdateTrain(Train train) {
-            throw new System.NotImplementedException();
+            if (train.updateCost <= map.cash) {
+                map.cash -= train.updateCost;
+                train.level += GetBuyAmount(train.level);
+                train.UpdateValues();
+            }
         }
 
         public void RemoveTrain(Train train) {
-            throw new System.NotImplementedException();
+            map.RemoveTrain(train);
+            if (uiTrain.train == train)
+                uiTrain.CloseWindow();
+        }
+
+        private void OnRouteEvent(TrainEventType type) {
+            if (type == TrainEventType.Delete)
+                RemoveTrain(uiTrain.train);
         }
 
         public void PlayFantastic() {

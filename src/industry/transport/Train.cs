@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
+using meldenex.assets;
 using meldenex.control;
+using meldenex.data;
 using meldenex.data.location;
+using meldenex.industry.buildings;
 using meldenex.industry.cards;
 using meldenex.serialize;
 
@@ -9,6 +13,9 @@ namespace meldenex.industry.transport
 	public class Train : ICardReceiver, ITickable, ISerializable
 	{
 		public static int IDCOUNT = 0;
+		public static double BaseCost = 2500;
+		public static double CostMultiplier = 1.15;
+
 		public BuildingType type { get; set; }
 		public string name;
 
@@ -34,84 +41,309 @@ namespace meldenex.industry.transport
 		public List<TrainStop> stops;
 		public List<TrainStop> tempStops;
 
+		public Card card;
+		public float speed;
+		public bool teleport;
+
+		private float progress;
+		private int direction;
+
 		public Train()
 		{
-			throw new System.NotImplementedException();
+			name = "Train" + IDCOUNT++;
+			type = BuildingType.Train;
+			level = 1;
+			stopped = true;
+			autoStops = true;
+			direction = 1;
+			pathI = -1;
+			route = new List<TrainStation>();
+			cargo = new List<Cargo>();
+			stops = new List<TrainStop>();
+			UpdateValues();
 		}
 
 		public void ActivateCard(Card card)
 		{
-			throw new System.NotImplementedException();
+			this.card = card;
+			UpdateValues();
 		}
 
 		public void DeactivateCard(Card card)
 		{
-			throw new System.NotImplementedException();
+			this.card = null;
+			UpdateValues();
 		}
 
+		// Leaves the station it stopped at, loading there what its enabled stops hand it, up to the weight limit
 		public void StartTrip()
 		{
-			throw new System.NotImplementedException();
+			stopped = false;
+			TrainStop stop;
+			Cargo c;
+			long amount;
+			for (int i = 0; i < stops.Count; ++i)
+			{
+				stop = stops[i];
+				amount = Math.Min(stop.source.storage.stored, weightLimit - weight);
+				if (!stop.enabled || stop.sourceStation.tile != currenTile || amount <= 0)
+					continue;
+
+				stop.source.storage.RemoveAmount(amount);
+				weight += amount;
+				c = cargo.Find(x => x.source == stop.source && x.target == stop.target);
+				if (c == null)
+				{
+					c = new Cargo();
+					c.source = stop.source;
+					c.target = stop.target;
+					c.type = stop.source.GetProductionType();
+					c.targetTracks = stop.targetStation.tile;
+					cargo.Add(c);
+				}
+				c.amount += amount;
+			}
 		}
 
+		// Unloads at the current tile the cargo bound for it, as far as its target has room
 		public void CheckForUnloadCargo()
 		{
-			throw new System.NotImplementedException();
+			Cargo c;
+			Storage storage;
+			long amount;
+			for (int i = cargo.Count - 1; i >= 0; --i)
+			{
+				c = cargo[i];
+				if (c.targetTracks != currenTile)
+					continue;
+
+				storage = c.target is Warehouse ? (c.target as Warehouse).GetStorage(c.type) : c.target is FactoryBuilding ? (c.target as FactoryBuilding).factoryStorages[c.type] : null;
+				amount = storage == null ? c.target.CraftingRequiredAmount(c.type) : storage.unlimited ? c.amount : storage.limit - storage.stored;
+				amount = Math.Min(c.amount, amount);
+				if (amount > 0)
+				{
+					c.target.AddResource(c.type, amount);
+					c.amount -= amount;
+					weight -= amount;
+				}
+				if (c.amount <= 0)
+					cargo.RemoveAt(i);
+			}
 		}
 
+		// Moves along the path (back and forth), stopping at each station of its route
 		public void TickUpdate()
 		{
-			throw new System.NotImplementedException();
+			stopsUpdated = false;
+			if (!hasPath || stopped)
+				return;
+
+			progress += speed;
+			while ((teleport || progress >= 1) && !stopped)
+			{
+				progress--;
+				if (pathI + direction < 0 || pathI + direction >= pathL)
+					direction = -direction;
+				pathI += direction;
+				currenTile = path[pathI];
+				stopped = route.Contains(currenTile.building as TrainStation);
+			}
+			if (stopped)
+				progress = 0;
 		}
 
 		public void UpdateValues()
 		{
-			throw new System.NotImplementedException();
+			baseWeightLimit = GameControl.game.values.GetTrainLimit(level);
+			weightLimit = baseWeightLimit;
+			updateCost = Values.CalculateValueBulk(BaseCost, CostMultiplier, GameControl.game.GetBuyAmount(level), level);
+			speed = 1;
+			teleport = false;
+			if (card == null)
+				return;
+
+			switch (card.cardData.boostType)
+			{
+				case CardBoostType.Storage:
+					weightLimit = card.cardData.amount == -1 ? long.MaxValue : (long)(baseWeightLimit * card.percent);
+					break;
+				case CardBoostType.DecreaseCost:
+					updateCost *= card.percent;
+					break;
+				case CardBoostType.Speed:
+					speed += card.cardData.amount / 100f;
+					break;
+				case CardBoostType.Teleport:
+					teleport = true;
+					break;
+			}
 		}
 
+		// Cargo stops: a producer next to one route station and a building needing its product next to another
 		public void UpdateStops()
 		{
-			throw new System.NotImplementedException();
+			updateTrainStops = false;
+			List<TrainStop> old = stops;
+			stops = new List<TrainStop>();
+			Map map = GameControl.game.map;
+			Tile t1, t2;
+			for (int a = 0; a < route.Count; ++a)
+			{
+				for (int b = 0; b < route.Count; ++b)
+				{
+					if (route[a] == route[b] || route.IndexOf(route[a]) != a || route.IndexOf(route[b]) != b)
+						continue;
+
+					for (int i = 0; i < 6; ++i)
+					{
+						t1 = map.Neighboor(route[a].tile, (Direction)(byte)i);
+						if (t1 == null || !(t1.building is ExtractorBuilding))
+							continue;
+
+						for (int j = 0; j < 6; ++j)
+						{
+							t2 = map.Neighboor(route[b].tile, (Direction)(byte)j);
+							if (t2 != null && t2.hasBuilding && t2.building.HasCraftingRequirement(t1.building.GetProductionType()))
+								AddStop(old, t1.building as ExtractorBuilding, t2.building, route[a], route[b]);
+						}
+					}
+				}
+			}
+			tempStops = null;
+			stopsUpdated = true;
+		}
+
+		private void AddStop(List<TrainStop> old, ExtractorBuilding source, Building target, TrainStation sourceStation, TrainStation targetStation)
+		{
+			Predicate<TrainStop> same = x => x.source == source && x.target == target;
+			if (stops.Exists(same))
+				return;
+
+			TrainStop stop = new TrainStop();
+			stop.source = source;
+			stop.target = target;
+			stop.sourceStation = sourceStation;
+			stop.targetStation = targetStation;
+			if (tempStops != null)
+			{
+				stop.enabled = tempStops.Exists(same);
+			}
+			else
+			{
+				TrainStop known = old.Find(same);
+				stop.enabled = known != null ? known.enabled : autoStops;
+			}
+			stops.Add(stop);
 		}
 
 		public void SetPath(List<Tile> path, List<TrainStation> stations)
 		{
-			throw new System.NotImplementedException();
+			route = stations;
+			station = route[0];
+			this.path = path;
+			pathL = path == null ? 0 : path.Count;
+			hasPath = pathL > 1;
+			updateTrainStops = true;
 		}
 
+		// Joins the route's stations in order by A*, as far as they are joined
 		public void CreatePath(List<TrainStation> route)
 		{
-			throw new System.NotImplementedException();
+			List<Tile> newPath = new List<Tile>() { route[0].tile };
+			List<Tile> leg;
+			for (int i = 1; i < route.Count; ++i)
+			{
+				leg = GameControl.game.map.FindPath(route[i - 1].tile, route[i].tile);
+				if (leg == null || leg.Count == 0)
+					break;
+				leg.RemoveAt(0);
+				newPath.AddRange(leg);
+			}
+			SetPath(newPath, new List<TrainStation>(route));
+
+			pathI = newPath.IndexOf(currenTile);
+			if (pathI == -1)
+			{
+				pathI = 0;
+				currenTile = station.tile;
+				stopped = true;
+			}
 		}
 
 		public void DisableAllStops()
 		{
-			throw new System.NotImplementedException();
+			for (int i = stops.Count - 1; i >= 0; --i)
+			{
+				stops[i].enabled = false;
+			}
 		}
 
+		// A building was added next to tracks: new stops at a route station, or the missing part of the path
 		public void TrackNeighboorAdded(Tile tile)
 		{
-			throw new System.NotImplementedException();
+			if (route.Contains(tile.building as TrainStation))
+				updateTrainStops = true;
+			if (route.Count > 1 && (!hasPath || path[pathL - 1] != route[route.Count - 1].tile))
+				CreatePath(route);
 		}
 
 		public void TrackNeighboorDeleted(Tile tracksTile, Tile deletedTile)
 		{
-			throw new System.NotImplementedException();
+			if (route.Contains(tracksTile.building as TrainStation))
+				updateTrainStops = true;
 		}
 
+		// Tracks or a station were deleted: the station leaves the route and a path through the tile is made again
 		public void TracksDeleted(Tile tile, TrainTracks tracks)
 		{
-			throw new System.NotImplementedException();
+			int removed = route.RemoveAll(x => x == tracks);
+			for (int i = route.Count - 1; i >= 1; --i)
+			{
+				if (route[i] == route[i - 1])
+					route.RemoveAt(i);
+			}
+			if (removed > 0 || (path != null && path.Contains(tile)))
+				CreatePath(route);
 		}
 
 		public Dictionary<string, object> Serialize()
 		{
-			throw new System.NotImplementedException();
+			Dictionary<string, object> data = new Dictionary<string, object>();
+			data.Add(Fields.Name, name);
+			data.Add(Fields.Level, level);
+			data.Add(Fields.Value, pathI);
+			data.Add(Fields.Value2, direction);
+			data.Add(Fields.Route, route.ConvertAll(x => x.tile.id));
+			if (path != null)
+				data.Add(Fields.Path, path.ConvertAll(x => x.id));
+			data.Add(Fields.Cargo, cargo.ConvertAll(x => x.Serialize()));
+			if (!autoStops)
+				data.Add(Fields.Stops, string.Join(",", (tempStops ?? stops.FindAll(x => x.enabled)).ConvertAll(x => x.source.id + "," + x.target.id)));
+			if (card != null)
+				data.Add(Fields.Card, card.cardData.cardID);
+			return data;
 		}
 
 		public void Deserialize(Dictionary<string, object> data)
 		{
-			throw new System.NotImplementedException();
+			object obj = null;
+			if (data.TryGetValue(Fields.Name, out obj))
+				name = obj.ToString();
+			if (data.TryGetValue(Fields.Level, out obj))
+				level = Convert.ToInt32(obj);
+			if (data.TryGetValue(Fields.Value, out obj))
+				pathI = Convert.ToInt32(obj);
+			if (data.TryGetValue(Fields.Value2, out obj))
+				direction = Convert.ToInt32(obj);
+			if (data.TryGetValue(Fields.Card, out obj))
+				GameControl.game.cards.ActivateCard(this, obj.ToString());
+
+			weight = 0;
+			for (int i = cargo.Count - 1; i >= 0; --i)
+			{
+				weight += cargo[i].amount;
+			}
+			UpdateValues();
 		}
 	}
 }

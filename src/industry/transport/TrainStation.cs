@@ -6,7 +6,8 @@ namespace meldenex.industry.transport
 	{
 		public TrainStation(Tile tile) : base(tile)
 		{
-			throw new System.NotImplementedException();
+			name = "Station" + id;
+			type = BuildingType.Station;
 		}
 	}
 }

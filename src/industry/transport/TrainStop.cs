@@ -5,5 +5,8 @@ namespace meldenex.industry.transport
 		public ExtractorBuilding source;
 		public Building target;
 		public bool enabled;
+
+		public TrainStation sourceStation;
+		public TrainStation targetStation;
 	}
 }

@@ -6,7 +6,8 @@ namespace meldenex.industry.transport
 	{
 		public TrainTracks(Tile tile) : base(tile)
 		{
-			throw new System.NotImplementedException();
+			name = "Tracks" + id;
+			type = BuildingType.Tracks;
 		}
 	}
 }

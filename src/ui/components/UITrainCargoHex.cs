@@ -3,17 +3,29 @@ using meldenex.industry;
 using meldenex.industry.transport;
 
 namespace meldenex.ui.components {
+    // A building of the train's cargo stops on the map: marked where the train loads (source) and unloads (target).
     public class UITrainCargoHex: MonoBehaviour {
+        public GameObject sourceIcon;
+        public GameObject targetIcon;
+
+        private Building building;
+
         public void Setup(TrainStop stop, Building building) {
-            throw new System.NotImplementedException();
+            this.building = building;
+            sourceIcon.SetActive(false);
+            targetIcon.SetActive(false);
+            UpdateIcons(stop);
         }
 
         public void UpdateIcons(TrainStop stop) {
-            throw new System.NotImplementedException();
+            if (stop.source == building)
+                sourceIcon.SetActive(true);
+            if (stop.target == building)
+                targetIcon.SetActive(true);
         }
 
         public void Clear() {
-            throw new System.NotImplementedException();
+            building = null;
         }
     }
 }
