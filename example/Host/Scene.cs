@@ -30,7 +30,14 @@ namespace meldenex.example {
             values.graphicAssets = values.gameObject.AddComponent<EarthGraphicAssets>();
 
             game.uiFabricator.slots = new UIFabricatorSlot[0];
+            // The train screen's five route rows and the prefabs of its cargo stops and map hexes
             game.uiTrain.TrainStationItems = new List<UITrainStop>();
+            for (int i = 0; i < 5; i++) {
+                game.uiTrain.TrainStationItems.Add(new GameObject("TrainStop").AddComponent<UITrainStop>());
+            }
+            game.uiTrain.CellTrackTemplate = new GameObject("CargoStop").AddComponent<UICargoStop>().gameObject;
+            game.uiTrain.StopHexTemplate = new GameObject("StopHex").AddComponent<UITrainStopHex>().gameObject;
+            game.uiTrain.CargoHexTemplate = new GameObject("CargoHex").AddComponent<UITrainCargoHex>().gameObject;
 
             root.SetActive(true);
 

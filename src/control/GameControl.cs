@@ -190,20 +190,18 @@ namespace meldenex.control {
         }
 
         public void Create(BuildingType type, ResourceType resource) {
+            Tile tile = currentTile;
+            if (type == BuildingType.Train) {
+                if (tile != null && tile.building is TrainStation) {
+                    Train train = new Train();
+                    train.CreatePath(new List<TrainStation>() { tile.building as TrainStation });
+                    map.AddTrain(train);
+                }
+                return;
+            }
             switch (type) {
-                case BuildingType.Station:
-                    map.AddBuilding(currentTile, new TrainStation(currentTile));
-                    break;
-                case BuildingType.Tracks:
-                    map.AddBuilding(currentTile, new TrainTracks(currentTile));
-                    break;
-                case BuildingType.Train:
-                    if (currentTile.building is TrainStation) {
-                        Train train = new Train();
-                        train.CreatePath(new List<TrainStation>() { currentTile.building as TrainStation });
-                        map.AddTrain(train);
-                    }
-                    break;
+                case BuildingType.Station: map.AddBuilding(tile, new TrainStation(tile)); break;
+                case BuildingType.Tracks: map.AddBuilding(tile, new TrainTracks(tile)); break;
             }
         }
 
