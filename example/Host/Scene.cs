@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using DG.Tweening;
@@ -5,6 +6,7 @@ using UnityEngine;
 using meldenex.assets;
 using meldenex.assets.values;
 using meldenex.control;
+using meldenex.data;
 using meldenex.ui;
 using meldenex.ui.components;
 
@@ -29,7 +31,6 @@ namespace meldenex.example {
             // The scene's art holder for the tile, building and drill sprites
             values.graphicAssets = values.gameObject.AddComponent<EarthGraphicAssets>();
 
-            game.uiFabricator.slots = new UIFabricatorSlot[0];
             // The train screen's five route rows and the prefabs of its cargo stops and map hexes
             game.uiTrain.TrainStationItems = new List<UITrainStop>();
             for (int i = 0; i < 5; i++) {
@@ -38,6 +39,17 @@ namespace meldenex.example {
             game.uiTrain.CellTrackTemplate = new GameObject("CargoStop").AddComponent<UICargoStop>().gameObject;
             game.uiTrain.StopHexTemplate = new GameObject("StopHex").AddComponent<UITrainStopHex>().gameObject;
             game.uiTrain.CargoHexTemplate = new GameObject("CargoHex").AddComponent<UITrainCargoHex>().gameObject;
+
+            // Buildings at work: a fabricator slot for each drill, the factory product cell
+            List<UIFabricatorSlot> slots = new List<UIFabricatorSlot>();
+            fgCSVReader.LoadFromString(Data("drills.csv").text, delegate (int index, List<string> line) {
+                UIFabricatorSlot slot = new GameObject("Slot").AddComponent<UIFabricatorSlot>();
+                slot.type = (ResourceType)Enum.Parse(typeof(ResourceType), line[0]);
+                slot.transform.SetParent(game.uiFabricator.SelectPage.transform, false);
+                slots.Add(slot);
+            });
+            game.uiFabricator.slots = slots.ToArray();
+            game.uiCreateBuildingPanel.CellTemplate.AddComponent<UICreateBuildingType>();
 
             root.SetActive(true);
 
