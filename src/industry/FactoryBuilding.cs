@@ -16,7 +16,7 @@ namespace meldenex.industry
 		public FactoryResource factoryResource;
 		public long craftingAmount1;
 		public long craftingAmount2;
-		private float materialBoost;
+		private float materialBoost = 1;
 
 		public FactoryBuilding(Tile tile, Resource resource) : base(tile, resource)
 		{

@@ -135,7 +135,7 @@ namespace meldenex.industry.transport
 		public void TickUpdate()
 		{
 			stopsUpdated = false;
-			if (!hasPath || stopped)
+			if (!hasPath || stopped || pathL < 2)
 				return;
 
 			progress += speed;
@@ -242,11 +242,11 @@ namespace meldenex.industry.transport
 			station = route[0];
 			this.path = path;
 			pathL = path == null ? 0 : path.Count;
-			hasPath = pathL > 1;
+			hasPath = pathL > 0;
 			updateTrainStops = true;
 		}
 
-		// Joins the route's stations in order by A*, as far as they are joined
+		// Joins the route's stations in order by A*, as far as they are joined (only the first station when it is not joined to the next)
 		public void CreatePath(List<TrainStation> route)
 		{
 			List<Tile> newPath = new List<Tile>() { route[0].tile };
