@@ -16,6 +16,7 @@ using meldenex.map;
 using meldenex.map.moving;
 using meldenex.resources;
 using meldenex.ui;
+using meldenex.ui.building;
 using meldenex.ui.panels;
 
 namespace meldenex.control {
@@ -68,6 +69,9 @@ namespace meldenex.control {
 
             // Buildings at work
             RegisterBuildingEvents();
+
+            // Trains
+            uiTrain.routeEvent += OnRouteEvent;
         }
 
         void Start() {
@@ -223,6 +227,14 @@ namespace meldenex.control {
 
         public void Create(BuildingType type, ResourceType resource) {
             Tile tile = currentTile;
+            if (type == BuildingType.Train) {
+                if (tile != null && tile.building is TrainStation) {
+                    Train train = new Train();
+                    train.CreatePath(new List<TrainStation>() { tile.building as TrainStation });
+                    map.AddTrain(train);
+                }
+                return;
+            }
             if (tile == null || tile.hasBuilding || !tile.hasAccess) {
                 return;
             }
@@ -247,8 +259,6 @@ namespace meldenex.control {
                 case BuildingType.LaunchPad:
                     cost = values.GetLaunchPadBaseCost(map.launchBuildings.Count);
                     break;
-                case BuildingType.Train:
-                    throw new System.NotImplementedException();
             }
             if (cost > map.cash) {
                 return;
@@ -321,11 +331,22 @@ namespace meldenex.control {
         }
 
         public void UpdateTrain(Train train) {
-            throw new System.NotImplementedException();
+            if (train.updateCost <= map.cash) {
+                map.cash -= train.updateCost;
+                train.level += GetBuyAmount(train.level);
+                train.UpdateValues();
+            }
         }
 
         public void RemoveTrain(Train train) {
-            throw new System.NotImplementedException();
+            map.RemoveTrain(train);
+            if (uiTrain.train == train)
+                uiTrain.CloseWindow();
+        }
+
+        private void OnRouteEvent(TrainEventType type) {
+            if (type == TrainEventType.Delete)
+                RemoveTrain(uiTrain.train);
         }
 
         public void PlayFantastic() {
