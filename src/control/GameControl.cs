@@ -8,6 +8,7 @@ using meldenex.industry.cards;
 using meldenex.industry.transport;
 using meldenex.map;
 using meldenex.ui;
+using meldenex.ui.panels;
 
 namespace meldenex.control {
     public class GameControl: MonoBehaviour {
@@ -17,6 +18,7 @@ namespace meldenex.control {
         public Values values;
         public UIGame uiGame;
         public TouchCamera touchCamera;
+        public UICards uiCards;
 
         public Map map;
         public GameData gameData;
@@ -57,7 +59,7 @@ namespace meldenex.control {
         }
 
         public void OpenCards(ICardReceiver receiver) {
-            throw new System.NotImplementedException();
+            uiCards.Open(receiver);
         }
 
         public void ActivateBooster(BoosterType type) {

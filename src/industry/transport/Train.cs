@@ -10,6 +10,7 @@ namespace meldenex.industry.transport
 	{
 		public static int IDCOUNT = 0;
 		public BuildingType type { get; set; }
+		public Card card { get; set; }
 		public string name;
 
 		public int level;
