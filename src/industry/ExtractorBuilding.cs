@@ -58,7 +58,7 @@ namespace meldenex.industry
 			}
 			else if (card.cardData.boostType == CardBoostType.Level)
 			{
-				level *= card.cardData.amount;
+				level = baseLevel * card.cardData.amount;
 				UpdateValues();
 			}
 			else if (card.cardData.boostType == CardBoostType.CoinBoost)

@@ -48,7 +48,7 @@ namespace meldenex.industry.buildings
             }
             else
             {
-                SetLevel(level);
+                SetLimit(baselimit);
             }
         }
 
