@@ -27,6 +27,7 @@ namespace meldenex.control {
         public Values values;
         public UIGame uiGame;
         public TouchCamera touchCamera;
+        public UICards uiCards;
 
         public UIExtractor uiExtractor;
         public UIFactory uiFactory;
@@ -213,7 +214,7 @@ namespace meldenex.control {
         }
 
         public void OpenCards(ICardReceiver receiver) {
-            throw new System.NotImplementedException();
+            uiCards.Open(receiver);
         }
 
         public void ActivateBooster(BoosterType type) {

@@ -17,6 +17,7 @@ namespace meldenex.industry.transport
 		public static double CostMultiplier = 1.15;
 
 		public BuildingType type { get; set; }
+		public Card card { get; set; }
 		public string name;
 
 		public int level;
@@ -41,7 +42,6 @@ namespace meldenex.industry.transport
 		public List<TrainStop> stops;
 		public List<TrainStop> tempStops;
 
-		public Card card;
 		public float speed;
 		public bool teleport;
 
