@@ -1,16 +1,48 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 using meldenex.data;
 
 namespace meldenex.control {
     public class AndroidAdsControl: MonoBehaviour {
         public static AndroidAdsControl ads;
 
+        // Gold x2 for two hours per TV ad.
+        public const double TVBoostSeconds = 7200;
+
         public bool AdAvailable {
-            get { throw new System.NotImplementedException(); }
+            get { return Advertisement.IsReady(); }
+        }
+
+        void Awake() {
+            ads = this;
         }
 
         public void ShowAd(AdRewardType type) {
-            throw new System.NotImplementedException();
+            Advertisement.Show((ShowResult result) => {
+                if (result == ShowResult.Finished) {
+                    GiveReward(type);
+                }
+            });
+        }
+
+        void GiveReward(AdRewardType type) {
+            GameControl game = GameControl.game;
+            switch (type) {
+                case AdRewardType.Drill:
+                    game.ActivateBooster(BoosterType.InstaReplenish);
+                    break;
+                case AdRewardType.ResumePlay:
+                    game.map.AddCash(game.resume.amount, false);
+                    game.resume.DoubleAmount();
+                    break;
+                case AdRewardType.TVBoost:
+                    game.gameData.AddTVBoost(TVBoostSeconds);
+                    game.tvPanel.BoostTimer();
+                    break;
+                case AdRewardType.Zeppelin:
+                    game.zeppelinReward.GetSecondReward();
+                    break;
+            }
         }
     }
 }

@@ -8,6 +8,7 @@ using meldenex.industry.cards;
 using meldenex.industry.transport;
 using meldenex.map;
 using meldenex.ui;
+using meldenex.ui.panels;
 
 namespace meldenex.control {
     public class GameControl: MonoBehaviour {
@@ -23,6 +24,14 @@ namespace meldenex.control {
         public PlayerCards cards;
         public Tile currentTile;
         public int buyAmount;
+
+        public UIResume resume;
+        public UITVPanel tvPanel;
+        public UIDailyReward dailyReward;
+        public UIZeppelinReward zeppelinReward;
+        public UIMassDelete massDelete;
+        public UIRenameBuilding renameBuilding;
+        public bool deleteMode;
 
         public int GetBuyAmount(int level) {
             throw new System.NotImplementedException();
@@ -45,15 +54,20 @@ namespace meldenex.control {
         }
 
         public void OnHighlightTile(Tile tile) {
-            throw new System.NotImplementedException();
+            currentTile = tile;
         }
 
         public void DeleteSelectMode() {
-            throw new System.NotImplementedException();
+            deleteMode = true;
         }
 
         public void TileSelectMode() {
-            throw new System.NotImplementedException();
+            deleteMode = false;
+        }
+
+        void OnRenameBuilding() {
+            currentTile.building.name = renameBuilding.newName.text;
+            renameBuilding.gameObject.SetActive(false);
         }
 
         public void OpenCards(ICardReceiver receiver) {
@@ -73,7 +87,7 @@ namespace meldenex.control {
         }
 
         public void SaveRemote() {
-            throw new System.NotImplementedException();
+            gameSparks.UpdatePlayer();
         }
 
         public void NewGame() {

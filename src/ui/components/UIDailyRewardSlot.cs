@@ -1,9 +1,17 @@
+using TMPro;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace meldenex.ui.components {
     public class UIDailyRewardSlot: MonoBehaviour {
+        public Image icon;
+        public TextMeshProUGUI day;
+        public TextMeshProUGUI reward;
+
         public void Setup(Sprite sprite, string day, string reward) {
-            throw new System.NotImplementedException();
+            icon.sprite = sprite;
+            this.day.text = day;
+            this.reward.text = reward;
         }
     }
 }

@@ -3,17 +3,21 @@ using UnityEngine.UI;
 using meldenex.ui.components;
 
 namespace meldenex.ui.panels {
-    public class UIReward: UIWindow {
+    public abstract class UIReward: UIWindow {
         public UITaskReward Reward1;
         public TextMeshProUGUI WatchAdLabel;
         public Button WatchAd;
+        public Button Close;
+
+        void Awake() {
+            WatchAd.onClick.AddListener(OnWatchAd);
+            Close.onClick.AddListener(OnCloseWindow);
+        }
 
         public virtual void OnCloseWindow() {
-            throw new System.NotImplementedException();
+            CloseWindow();
         }
 
-        protected virtual void OnWatchAd() {
-            throw new System.NotImplementedException();
-        }
+        protected abstract void OnWatchAd();
     }
 }
