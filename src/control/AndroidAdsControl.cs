@@ -32,15 +32,15 @@ namespace meldenex.control {
                     game.ActivateBooster(BoosterType.InstaReplenish);
                     break;
                 case AdRewardType.ResumePlay:
-                    game.map.AddCash(game.resume.amount, false);
-                    game.resume.DoubleAmount();
+                    game.map.AddCash(game.uiResume.amount, false);
+                    game.uiResume.DoubleAmount();
                     break;
                 case AdRewardType.TVBoost:
                     game.gameData.AddTVBoost(TVBoostSeconds);
-                    game.tvPanel.BoostTimer();
+                    game.uiTVPanel.BoostTimer();
                     break;
                 case AdRewardType.Zeppelin:
-                    game.zeppelinReward.GetSecondReward();
+                    game.uiZeppelinReward.GetSecondReward();
                     break;
             }
         }

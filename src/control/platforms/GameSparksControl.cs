@@ -20,7 +20,7 @@ namespace meldenex.control.platforms {
             GameControl game = GameControl.game;
             int day = server.DaysInARow() % 8;
             if (!collect) {
-                game.dailyReward.ShowDailyReward(day);
+                game.uiDailyReward.ShowDailyReward(day);
                 return;
             }
             switch (day) {
@@ -72,9 +72,9 @@ namespace meldenex.control.platforms {
             }
         }
 
-        // Sends the player's save to the server.
+        // The player's record on the server follows the game: its save.
         public void UpdatePlayer() {
-            throw new NotImplementedException();
+            GameControl.game.SaveRemote();
         }
     }
 }
