@@ -7,7 +7,7 @@ namespace meldenex.control {
         public static AndroidAdsControl ads;
 
         // Gold x2 for two hours per TV ad.
-        public const double TVBoostSeconds = 7200;
+        const double TVBoostSeconds = 7200;
 
         public bool AdAvailable {
             get { return Advertisement.IsReady(); }

@@ -4,7 +4,7 @@ using GameServer;
 
 namespace meldenex.control.platforms {
     public class GameSparksControl: MonoBehaviour {
-        public const int ZeppelinSeconds = 480;
+        const int ZeppelinSeconds = 480;
 
         public Server server = new Server();
 
