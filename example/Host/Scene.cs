@@ -9,6 +9,7 @@ using meldenex.control;
 using meldenex.data;
 using meldenex.ui;
 using meldenex.ui.components;
+using meldenex.ui.panels;
 
 namespace meldenex.example {
     // Unity's part: the scene that holds the game, its Awake and Start, and each frame.
@@ -50,6 +51,19 @@ namespace meldenex.example {
             });
             game.uiFabricator.slots = slots.ToArray();
             game.uiCreateBuildingPanel.CellTemplate.AddComponent<UICreateBuildingType>();
+
+            // The ad network's object, and the daily reward's eight slots in a row, the current one among them.
+            root.AddComponent<AndroidAdsControl>();
+            UIDailyReward daily = game.uiDailyReward;
+            GameObject row = new GameObject("Rewards");
+            row.transform.SetParent(daily.transform, false);
+            daily.currentReward.transform.SetParent(row.transform, false);
+            daily.rewards = new List<UIDailyRewardSlot> { daily.currentReward };
+            for (int i = 1; i < 8; i++) {
+                GameObject slot = new GameObject("Slot");
+                slot.transform.SetParent(row.transform, false);
+                daily.rewards.Add(slot.AddComponent<UIDailyRewardSlot>());
+            }
 
             root.SetActive(true);
 

@@ -56,6 +56,8 @@ namespace meldenex.control {
         public MovingCargo movingCargo;
         private List<MovingCargo> movingCargos = new List<MovingCargo>();
 
+        public bool deleteMode;
+
         private float tickTime;
 
         private string SavePath {
@@ -73,6 +75,9 @@ namespace meldenex.control {
 
             // Trains
             uiTrain.routeEvent += OnRouteEvent;
+
+            // Panels
+            uiRenameBuilding.confirmed += OnRenameBuilding;
         }
 
         void Start() {
@@ -86,6 +91,7 @@ namespace meldenex.control {
             } else {
                 NewGame();
             }
+            gameSparks.CheckDailyReward(false);
         }
 
         void Update() {
@@ -135,8 +141,7 @@ namespace meldenex.control {
         }
 
         public void OnSelectTile(Tile tile) {
-            if (uiMassDelete.gameObject.activeSelf) {
-                currentTile = tile;
+            if (deleteMode) {
                 uiMassDelete.OnSelectTile(tile);
                 return;
             }
@@ -202,15 +207,20 @@ namespace meldenex.control {
         }
 
         public void OnHighlightTile(Tile tile) {
-            throw new System.NotImplementedException();
+            currentTile = tile;
         }
 
         public void DeleteSelectMode() {
-            throw new System.NotImplementedException();
+            deleteMode = true;
         }
 
         public void TileSelectMode() {
-            throw new System.NotImplementedException();
+            deleteMode = false;
+        }
+
+        void OnRenameBuilding() {
+            currentTile.building.name = uiRenameBuilding.newName.text;
+            uiRenameBuilding.gameObject.SetActive(false);
         }
 
         public void OpenCards(ICardReceiver receiver) {
@@ -318,7 +328,8 @@ namespace meldenex.control {
         }
 
         public void SaveRemote() {
-            throw new System.NotImplementedException();
+            Save();
+            gameSparks.server.Save(File.ReadAllText(SavePath));
         }
 
         public void NewGame() {
