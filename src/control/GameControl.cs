@@ -287,6 +287,7 @@ namespace meldenex.control {
                 default: return;
             }
             map.cash -= cost;
+            building.UpdateValues();
             map.AddBuilding(tile, building);
         }
 

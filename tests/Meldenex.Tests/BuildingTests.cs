@@ -78,6 +78,7 @@ namespace meldenex.tests {
             UIExtractor ui = game.uiExtractor;
 
             double cost = extractor.updateCost;
+            Assert.True(cost > 0);
             map.cash = cost;
             ui.buttonUpdate.onClick.Invoke();
             Assert.Equal(2, extractor.level);

@@ -553,7 +553,9 @@ namespace meldenex.data.location
                     (tile2.building as ExtractorBuilding).RemoveDirectCargo(building);
                 }
                 else if (tile2 != null && tile2.hasBuilding && tile2.building is Warehouse)
+                {
                     (tile2.building as Warehouse).RemoveDirectCargo(building);
+                }
             }
         }
 
