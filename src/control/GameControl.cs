@@ -337,6 +337,7 @@ namespace meldenex.control {
             SelectNone();
             map = new StoryMap(UnityEngine.Random.Range(1, int.MaxValue), MapAreaType.Earth);
             map.InitMap();
+            map.mapValues.UpdateUnlocked(map.techLevel);
             map.cash = values.StartCash;
             gameData.mapArea = MapAreaType.Earth;
             uiWelcome.gameObject.SetActive(true);

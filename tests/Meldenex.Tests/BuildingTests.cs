@@ -224,6 +224,9 @@ namespace meldenex.tests {
             map.cash = 1e6;
             LaunchPad pad = Build<LaunchPad>(game, Reachable(game, 3, 0), BuildingType.LaunchPad);
             Assert.Equal(1e6 - game.values.GetLaunchPadBaseCost(0), (double)map.cash);
+            Build<ExtractorBuilding>(game, Reachable(game, 3, 1, ResourceType.Quartz), BuildingType.Extractor);
+            Build<ExtractorBuilding>(game, Reachable(game, 3, 2, ResourceType.Limestone), BuildingType.Extractor);
+            Assert.Contains(ResourceType.Glass, map.mapValues.resourcesAvailable);
             pad.AddResource(ResourceType.Rocket, 3);
             map.AddCash(500, false);
             map.AddKey();
@@ -242,6 +245,7 @@ namespace meldenex.tests {
             Assert.Equal(1 + (int)colonists, next.boostLevels);
             Assert.True(next.boost > map.boost);
             Assert.Equal(0, pad.rockets);
+            Assert.DoesNotContain(ResourceType.Glass, next.mapValues.resourcesAvailable);
 
             Scene.Frame(1f);
             UIResetPanel panel = game.uiResetPanel;

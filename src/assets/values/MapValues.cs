@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using meldenex.control;
 using meldenex.data;
 using meldenex.data.location;
 using meldenex.resources;
@@ -19,6 +20,7 @@ namespace meldenex.assets.values {
 
 		private List<ResourceType> plainMaterials;
 		private List<ResourceType> built;
+		private Map builtOn;
 		private int techLevel;
 		private int maxTechLevel;
 		private Type enumType = typeof(ResourceType);
@@ -37,6 +39,7 @@ namespace meldenex.assets.values {
 
 		// A product is offered when its tech level is reached or all its ingredients are built on the map
 		public void SetBuilding(ResourceType type) {
+			ForMap(GameControl.game.map);
 			if (!built.Contains(type)) {
 				built.Add(type);
 				UpdateUnlocked(techLevel);
@@ -52,6 +55,7 @@ namespace meldenex.assets.values {
 		}
 
 		public void UpdateUnlocked(int techLevel) {
+			ForMap(GameControl.game.map);
 			this.techLevel = techLevel;
 			resourcesAvailable.Clear();
 			foreach (Resource resource in techValues.resources.Values) {
@@ -59,6 +63,14 @@ namespace meldenex.assets.values {
 				if (product != null && (product.techLevel <= techLevel || built.Contains(product.ingredient1.type) && (!product.doubleIngredients || built.Contains(product.ingredient2.type)))) {
 					resourcesAvailable.Add(product.type);
 				}
+			}
+		}
+
+		// What is built is recorded for one map at a time: a new map starts with nothing built
+		private void ForMap(Map map) {
+			if (builtOn != map) {
+				builtOn = map;
+				built.Clear();
 			}
 		}
 
