@@ -5,7 +5,6 @@ using meldenex.data;
 using meldenex.data.location;
 using meldenex.example;
 using meldenex.industry;
-using meldenex.industry.cards;
 using meldenex.ui.components;
 using UnityEngine;
 using Xunit;

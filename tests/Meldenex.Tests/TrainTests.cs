@@ -85,6 +85,21 @@ namespace meldenex.tests {
         }
 
         [Fact]
+        public void TrainDeliversRocketsToALaunchPad() {
+            GameControl game = GameTest.Start();
+            game.map.cash = 1e6;
+            FactoryBuilding rockets = Build(game, 3, 0, BuildingType.Factory, ResourceType.Rocket).building as FactoryBuilding;
+            LaunchPad pad = Build(game, 3, 3, BuildingType.LaunchPad).building as LaunchPad;
+            for (int col = 0; col < 4; col++)
+                Build(game, 2, col, col % 3 == 0 ? BuildingType.Station : BuildingType.Tracks);
+            Build(game, 2, 0, BuildingType.Train);
+            rockets.storage.StoreAmount(4);
+            Route(game, Station(game, 2, 3));
+            for (int i = 0; i < 15 && pad.rockets == 0; i++) Scene.Frame(1f);
+            Assert.Equal(4, pad.rockets);
+        }
+
+        [Fact]
         public void UnjoinedStationsHaveNoPathUntilTracksJoinThem() {
             GameControl game = Line();
             Build(game, 2, 5, BuildingType.Station);

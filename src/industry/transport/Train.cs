@@ -110,6 +110,7 @@ namespace meldenex.industry.transport
 		{
 			Cargo c;
 			Storage storage;
+			FactoryBuilding factory;
 			long amount;
 			for (int i = cargo.Count - 1; i >= 0; --i)
 			{
@@ -117,7 +118,9 @@ namespace meldenex.industry.transport
 				if (c.targetTracks != currenTile)
 					continue;
 
-				storage = c.target is Warehouse ? (c.target as Warehouse).GetStorage(c.type) : c.target is FactoryBuilding ? (c.target as FactoryBuilding).factoryStorages[c.type] : null;
+				// A launch pad keeps no ingredient storages; a city's task may have moved on to another resource
+				factory = c.target as FactoryBuilding;
+				storage = c.target is Warehouse ? (c.target as Warehouse).GetStorage(c.type) : factory != null && factory.factoryStorages != null && factory.factoryStorages.ContainsKey(c.type) ? factory.factoryStorages[c.type] : null;
 				amount = storage == null ? c.target.CraftingRequiredAmount(c.type) : storage.unlimited ? c.amount : storage.limit - storage.stored;
 				amount = Math.Min(c.amount, amount);
 				if (amount > 0)
