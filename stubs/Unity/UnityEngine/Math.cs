@@ -68,10 +68,6 @@ namespace UnityEngine {
             this.z = z;
         }
 
-        public static Vector3 zero {
-            get { return new Vector3(); }
-        }
-
         public static Vector3 operator +(Vector3 a, Vector3 b) {
             return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         }
@@ -82,10 +78,6 @@ namespace UnityEngine {
 
         public static Vector3 operator *(Vector3 a, float d) {
             return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static implicit operator Vector3(Vector2 v) {
-            return new Vector3(v.x, v.y, 0);
         }
     }
 
@@ -107,9 +99,5 @@ namespace UnityEngine {
     }
 
     public struct Rect {
-        public float x;
-        public float y;
-        public float width;
-        public float height;
     }
 }
