@@ -118,7 +118,7 @@ namespace meldenex.industry
 
 		public virtual void Produce()
 		{
-			if (depleted || mode == BuildingMode.Hold)
+			if (depleted || mode == BuildingMode.Hold || mode == BuildingMode.Off)
 			{
 				return;
 			}

@@ -111,7 +111,7 @@ namespace meldenex.industry
 
 		public override void Produce()
 		{
-			if (depleted || mode == BuildingMode.Hold)
+			if (depleted || mode == BuildingMode.Hold || mode == BuildingMode.Off)
 			{
 				return;
 			}

@@ -111,6 +111,8 @@ namespace meldenex.tests {
             Assert.Equal(2, extractor.produced);
             ui.buildingModeSlider.value = (int)BuildingMode.Off;
             Assert.True(ui.offIcon.activeSelf);
+            Scene.Frame(1f);
+            Assert.Equal(deposits - 2, tile.resource.remainingDeposits);
         }
 
         [Fact]
