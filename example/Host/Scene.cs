@@ -41,7 +41,7 @@ namespace meldenex.example {
             game.uiTrain.StopHexTemplate = new GameObject("StopHex").AddComponent<UITrainStopHex>().gameObject;
             game.uiTrain.CargoHexTemplate = new GameObject("CargoHex").AddComponent<UITrainCargoHex>().gameObject;
 
-            // Buildings at work: a fabricator slot for each drill, the factory product cell
+            // A fabricator slot for each drill, the factory product cell, the extractor's depleted notice hidden
             List<UIFabricatorSlot> slots = new List<UIFabricatorSlot>();
             fgCSVReader.LoadFromString(Data("drills.csv").text, delegate (int index, List<string> line) {
                 UIFabricatorSlot slot = new GameObject("Slot").AddComponent<UIFabricatorSlot>();
@@ -51,6 +51,7 @@ namespace meldenex.example {
             });
             game.uiFabricator.slots = slots.ToArray();
             game.uiCreateBuildingPanel.CellTemplate.AddComponent<UICreateBuildingType>();
+            game.uiExtractor.DepletedGO.SetActive(false);
 
             // The ad network's object, and the daily reward's eight slots in a row, the current one among them.
             root.AddComponent<AndroidAdsControl>();

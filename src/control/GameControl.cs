@@ -396,6 +396,7 @@ namespace meldenex.control {
                     break;
                 case BuildingEventType.UpdateMode:
                     building.mode = mode;
+                    if (mode == BuildingMode.Sell) building.SellAllStorage();
                     break;
             }
         }

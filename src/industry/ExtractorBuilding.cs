@@ -61,6 +61,10 @@ namespace meldenex.industry
 				level = baseLevel * card.cardData.amount;
 				UpdateValues();
 			}
+			else if (card.cardData.boostType == CardBoostType.DecreaseCost)
+			{
+				UpdateValues();
+			}
 			else if (card.cardData.boostType == CardBoostType.CoinBoost)
 			{
 				management.sellBoost = card.percent;
@@ -97,6 +101,10 @@ namespace meldenex.industry
 			else if (card.cardData.boostType == CardBoostType.Level)
 			{
 				level = baseLevel;
+				UpdateValues();
+			}
+			else if (card.cardData.boostType == CardBoostType.DecreaseCost)
+			{
 				UpdateValues();
 			}
 			else if (card.cardData.boostType == CardBoostType.Storage)

@@ -38,6 +38,7 @@ namespace meldenex.industry
 		public void CancelCreate()
 		{
 			isGathering = false;
+			isReady = false;
 			ClearTransfers();
 			drillType = ResourceType.NULL;
 			resource = null;

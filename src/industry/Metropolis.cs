@@ -60,9 +60,9 @@ namespace meldenex.industry
 		// The city gains engineers with its friendliness and hands them to neighbouring fabricators.
 		public override void TickUpdate()
 		{
-			if (!storage.isFull)
+			if (storage.stored < storage.limit)
 			{
-				storage.StoreAmount(friendliness);
+				storage.StoreAmount(Math.Min(friendliness, storage.limit - storage.stored));
 			}
 
 			SendDirectTransfers();

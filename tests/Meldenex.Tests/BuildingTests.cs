@@ -55,6 +55,7 @@ namespace meldenex.tests {
             Assert.Equal(map.moneyPS, (double)map.cash, 9);
 
             UIExtractor ui = game.uiExtractor;
+            Assert.False(ui.DepletedGO.activeSelf);
             Assert.Equal("1", ui.labelProductionPS.text);
             Assert.Equal(map.moneyPS.FormatNumber(true), ui.labelMoneyPS.text);
             Assert.Equal(extractor.storage.limit.FormatNumber(true), ui.mainStorage.stored.text);
@@ -91,12 +92,14 @@ namespace meldenex.tests {
             ui.buttonUpdate.onClick.Invoke();
             Assert.Equal(2, extractor.level);
 
+            long stored = extractor.storage.stored;
+            Assert.True(stored > 0);
             ui.buildingModeSlider.value = (int)BuildingMode.Sell;
             Assert.Equal(BuildingMode.Sell, extractor.mode);
-            long stored = extractor.storage.stored;
+            Assert.Equal(0, extractor.storage.stored);
             Scene.Frame(1f);
-            Assert.Equal(stored, extractor.storage.stored);
-            Assert.True(map.moneyPS > 0);
+            Assert.Equal(0, extractor.storage.stored);
+            Assert.Equal(extractor.management.SellAmount(stored + extractor.lastTickProduced), map.moneyPS, 6);
 
             ui.buildingModeSlider.value = (int)BuildingMode.Hold;
             long deposits = tile.resource.remainingDeposits;
@@ -177,32 +180,58 @@ namespace meldenex.tests {
 
         [Fact]
         public void FabricatorMakesADrillThatReplenishesADepletedExtractor() {
-            GameControl game = GameTest.Start();
+            string folder = GameTest.NewFolder();
+            GameControl game = GameTest.Start(folder);
             game.map.cash = 1e6;
             Tile tile = Reachable(game, 0, 1);
-            ExtractorBuilding iron = Build<ExtractorBuilding>(game, Reachable(game, 0, 2, ResourceType.IronOre), BuildingType.Extractor);
-            ExtractorBuilding coal = Build<ExtractorBuilding>(game, Reachable(game, 1, 1, ResourceType.Coal), BuildingType.Extractor);
+            FactoryBuilding planks = Build<FactoryBuilding>(game, Reachable(game, 0, 2), BuildingType.Factory, ResourceType.Planks);
+            FactoryBuilding wire = Build<FactoryBuilding>(game, Reachable(game, 1, 1), BuildingType.Factory, ResourceType.CopperWire);
             game.OnSelectTile(tile);
             game.uiCreateBuildingPanel.Open(BuildingType.Fabricator);
             game.uiCreateBuildingPanel.CreateFabricator.select.onClick.Invoke();
-            Fabricator fabricator = tile.building as Fabricator;
 
             game.OnSelectTile(tile);
             UIFabricator ui = game.uiFabricator;
             ui.slots.First(s => s.type == ResourceType.RawWood).select.onClick.Invoke();
-            Assert.True(fabricator.isGathering);
-            iron.storage.stored = 40;
-            coal.storage.stored = 40;
+            Assert.True((tile.building as Fabricator).isGathering);
+            planks.storage.stored = 40;
+            wire.storage.stored = 20;
             Scene.Frame(1f);
             Assert.Equal("3", ui.Engineers.text);
             Assert.Equal("Ready!", ui.Ingredients1Quantity.text);
+            Assert.Equal("20", ui.Ingredients2Quantity.text);
             Scene.Frame(1f);
+            Scene.Frame(1f);
+            Assert.Equal("Ready!", ui.Engineers.text);
+            Metropolis city = game.map.GetArea(0, 0).metropolis;
+            city.storage.stored = city.storage.limit;
+            game.Save();
+
+            // Loaded, the fabricator still gathers from its factories; the full city stores no more engineers.
+            game = GameTest.Start(folder);
+            ui = game.uiFabricator;
+            Fabricator fabricator = game.map.GetTile(0, 1).building as Fabricator;
+            wire = game.map.GetTile(1, 1).building as FactoryBuilding;
+            city = game.map.GetArea(0, 0).metropolis;
+            wire.storage.stored = 20;
+            game.OnSelectTile(fabricator.tile);
+            Scene.Frame(1f);
+            Assert.Equal(city.storage.limit, city.engineers);
+            Assert.True(fabricator.isReady);
+            Assert.Equal("Press Create!", ui.ScreenStatus.text);
+
+            ui.Back.onClick.Invoke();
+            Assert.False(fabricator.isReady);
+            game.OnSelectTile(fabricator.tile);
+            Assert.True(ui.SelectPage.activeSelf);
+            ui.slots.First(s => s.type == ResourceType.RawWood).select.onClick.Invoke();
+            (game.map.GetTile(0, 2).building as FactoryBuilding).storage.stored = 40;
+            wire.storage.stored = 40;
             Scene.Frame(1f);
             Assert.True(fabricator.isReady);
-            Assert.Equal("Ready!", ui.Engineers.text);
             ui.Create.onClick.Invoke();
             Assert.Equal(1, game.gameData.GetDrills(ResourceType.RawWood));
-            Assert.DoesNotContain(fabricator, iron.directTransfer);
+            Assert.DoesNotContain(fabricator, wire.directTransfer);
 
             Tile wood = Reachable(game, 3, 0, ResourceType.RawWood);
             ExtractorBuilding extractor = Build<ExtractorBuilding>(game, wood, BuildingType.Extractor);

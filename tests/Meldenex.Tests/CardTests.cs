@@ -6,6 +6,7 @@ using meldenex.data.location;
 using meldenex.example;
 using meldenex.industry;
 using meldenex.ui.components;
+using meldenex.utils;
 using UnityEngine;
 using Xunit;
 
@@ -68,10 +69,10 @@ namespace meldenex.tests {
         }
 
         [Fact]
-        public void LevelAndStorageCardsComeOnAndOff() {
+        public void LevelStorageAndCostCardsComeOnAndOff() {
             GameControl game = GameTest.Start();
             game.map.cash = 1e9;
-            game.cards.RefreshMyCards(new List<string> { "EL1", "ES1" });
+            game.cards.RefreshMyCards(new List<string> { "EL1", "ES1", "ED1" });
             ExtractorBuilding extractor = Extractor(game, 0);
 
             Slots(game).Single(s => s.card.cardData.cardID == "EL1").select.onClick.Invoke();
@@ -90,6 +91,16 @@ namespace meldenex.tests {
             OpenCards(game, extractor.tile);
             game.uiCards.removeCard.onClick.Invoke();
             Assert.Equal(limit, extractor.storage.limit);
+
+            double cost = extractor.updateCost;
+            OpenCards(game, extractor.tile);
+            Slots(game).Single(s => s.card.cardData.cardID == "ED1").select.onClick.Invoke();
+            Assert.Equal(cost * 0.8, extractor.updateCost, 4);
+            game.OnSelectTile(extractor.tile);
+            Assert.Equal(extractor.updateCost.FormatNumber(true), game.uiExtractor.labelUpdateCost.text);
+            OpenCards(game, extractor.tile);
+            game.uiCards.removeCard.onClick.Invoke();
+            Assert.Equal(cost, extractor.updateCost, 4);
         }
 
         [Fact]

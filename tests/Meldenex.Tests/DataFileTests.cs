@@ -30,7 +30,7 @@ namespace meldenex.tests {
 
             meldenex.resources.FabricatorResource gold = drills.GetEntry(ResourceType.Gold);
             Assert.Equal(30, gold.GetEngineers());
-            Assert.Equal(ResourceType.IronOre, gold.GetIngredient1Type());
+            Assert.Equal(ResourceType.Circuit, gold.GetIngredient1Type());
             Assert.Equal(150, gold.GetIngredient2Quantity());
             Assert.Null(drills.GetEntry(ResourceType.Engineer));
         }

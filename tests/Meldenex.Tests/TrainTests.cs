@@ -108,6 +108,8 @@ namespace meldenex.tests {
 
             Train train = Route(game, c);
             Assert.Equal(new List<Tile>() { a.tile }, train.path);
+            Assert.Equal("Stations 2 / 5", game.uiTrain.Stations.text);
+            Assert.True(game.uiTrain.TrainStationItems[1].warning.activeSelf);
 
             // C off the route, then B, C and back to A: the path stops at B and C is marked
             Route(game, c, b, c, a);
@@ -116,10 +118,13 @@ namespace meldenex.tests {
             Assert.Same(b.tile, train.path[train.pathL - 1]);
             Assert.True(game.uiTrain.TrainStationItems[2].warning.activeSelf);
             Assert.True(game.uiTrain.GetTrainStopHex(c).warning.activeSelf);
+            Assert.Equal("Stations 4 / 5", game.uiTrain.Stations.text);
 
             Build(game, 2, 4, BuildingType.Tracks);
             Assert.Same(a.tile, train.path[train.pathL - 1]);
             Assert.Equal(11, train.pathL);
+            Route(game);
+            Assert.False(game.uiTrain.TrainStationItems[2].warning.activeSelf);
         }
 
         [Fact]

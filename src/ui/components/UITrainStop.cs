@@ -25,6 +25,7 @@ namespace meldenex.ui.components {
         public void Setup(TrainStation station) {
             this.station = station;
             label.text = station.name;
+            ShowWarning(false);
         }
 
         public void Clear() {

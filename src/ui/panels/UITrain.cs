@@ -304,6 +304,7 @@ namespace meldenex.ui.panels {
                 if (TrainStationItems[c].station != null)
                     _hexStations[TrainStationItems[c].station].ShowWarning(false);
             }
+            UpdateStops();
             if (train.hasPath && train.path[train.pathL - 1] != train.route[train.route.Count - 1].tile ) {
                 TrainStation from = route[0];
                 List<Tile> path;
@@ -323,7 +324,6 @@ namespace meldenex.ui.panels {
 
             }
 
-            UpdateStops();
             UpdateCargoStop();
         }
 
