@@ -16,10 +16,7 @@ namespace DG.Tweening {
     }
 
     public enum RotateMode {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        FastBeyond360
     }
 
     // A delayed call, or (as Tweener) a value going from start to end.

@@ -3,8 +3,6 @@ public class SoundManager {
     private static bool soundMuted;
     private static bool musicMuted;
 
-    public static string lastSound { get; private set; }
-
     public static void SetSoundMuted(bool muted) {
         soundMuted = muted;
     }
@@ -23,6 +21,5 @@ public class SoundManager {
 
     // A muted sound is not played.
     public static void PlaySound(string name) {
-        if (!soundMuted) lastSound = name;
     }
 }

@@ -2,10 +2,7 @@
 using UnityEngine.UI;
 
 namespace TMPro {
-    public class TMP_Text: MaskableGraphic {
+    public class TextMeshProUGUI: MaskableGraphic {
         public string text { get; set; }
-    }
-
-    public class TextMeshProUGUI: TMP_Text {
     }
 }

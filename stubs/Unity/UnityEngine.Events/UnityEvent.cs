@@ -11,14 +11,6 @@ namespace UnityEngine.Events {
             calls += call;
         }
 
-        public void RemoveListener(UnityAction call) {
-            calls -= call;
-        }
-
-        public void RemoveAllListeners() {
-            calls = null;
-        }
-
         public void Invoke() {
             if (calls != null) calls();
         }
@@ -29,14 +21,6 @@ namespace UnityEngine.Events {
 
         public void AddListener(UnityAction<T0> call) {
             calls += call;
-        }
-
-        public void RemoveListener(UnityAction<T0> call) {
-            calls -= call;
-        }
-
-        public void RemoveAllListeners() {
-            calls = null;
         }
 
         public void Invoke(T0 arg0) {

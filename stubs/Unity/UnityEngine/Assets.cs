@@ -13,9 +13,6 @@ namespace UnityEngine {
     public class TextAsset: Object {
         private readonly string _text;
 
-        public TextAsset() : this(string.Empty) {
-        }
-
         public TextAsset(string text) {
             _text = text;
         }

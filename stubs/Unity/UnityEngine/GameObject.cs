@@ -58,28 +58,9 @@ namespace UnityEngine {
             return components.OfType<T>().FirstOrDefault();
         }
 
-        public T GetComponentInChildren<T>() {
-            var own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (var child in _transform.children) {
-                var found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null) return found;
-            }
-            return default(T);
-        }
-
         public void SendMessage(string methodName) {
             foreach (var component in components.ToArray()) {
                 component.Call(methodName);
-            }
-        }
-
-        // SendMessage on this and every child GameObject active in hierarchy.
-        public void BroadcastMessage(string methodName) {
-            if (!activeInHierarchy) return;
-            SendMessage(methodName);
-            foreach (var child in _transform.children.ToArray()) {
-                child.gameObject.BroadcastMessage(methodName);
             }
         }
 

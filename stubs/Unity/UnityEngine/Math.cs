@@ -26,16 +26,11 @@ namespace UnityEngine {
         }
     }
 
-    // Seeded through InitState, as Unity's generator.
     public static class Random {
         private static System.Random generator = new System.Random();
 
         public static float value {
             get { return (float)generator.NextDouble(); }
-        }
-
-        public static void InitState(int seed) {
-            generator = new System.Random(seed);
         }
 
         public static int Range(int minInclusive, int maxExclusive) {

@@ -59,17 +59,9 @@ namespace UnityEngine {
             return _gameObject.GetComponent<T>();
         }
 
-        public T GetComponentInChildren<T>() {
-            return _gameObject.GetComponentInChildren<T>();
-        }
-
         // Calls the named method (any visibility, no arguments) on every component of this GameObject.
         public void SendMessage(string methodName) {
             _gameObject.SendMessage(methodName);
-        }
-
-        public void BroadcastMessage(string methodName) {
-            _gameObject.BroadcastMessage(methodName);
         }
 
         internal void RunAwake() {
@@ -93,7 +85,6 @@ namespace UnityEngine {
     }
 
     public class Behaviour: Component {
-        public bool enabled { get; set; } = true;
     }
 
     public class MonoBehaviour: Behaviour {

@@ -13,7 +13,6 @@ namespace UnityEngine {
 
         public Transform parent {
             get { return _parent; }
-            set { SetParent(value); }
         }
 
         public int childCount {
