@@ -104,7 +104,7 @@ namespace DG.Tweening {
     }
 
     public static class ShortcutExtensions {
-        // The angles are kept as given, so every mode turns the full way.
+        // The angles are kept as given: the turn goes the full way (FastBeyond360).
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode) {
             return new Tweener(target.rotation.eulerAngles, endValue, duration, v => target.rotation = Quaternion.Euler(v.x, v.y, v.z));
         }

@@ -1,4 +1,4 @@
-// Stand-in for the SoundManager script (audio, not available here): keeps the muted flags and the sound last played.
+// Stand-in for the SoundManager script (audio, not available here): keeps the muted flags; a sound has nothing to play on.
 public class SoundManager {
     private static bool soundMuted;
     private static bool musicMuted;
@@ -19,7 +19,7 @@ public class SoundManager {
         return musicMuted;
     }
 
-    // A muted sound is not played.
+    // No audio device here: nothing to play.
     public static void PlaySound(string name) {
     }
 }
