@@ -26,9 +26,21 @@ namespace meldenex.example {
                 }
             }
 
+            if (game.uiDailyReward.gameObject.activeSelf) {
+                Console.WriteLine("Daily reward offered for day " + game.uiDailyReward.currentReward.day.text + ": collected");
+                game.uiDailyReward.Collect.onClick.Invoke();
+            } else {
+                Console.WriteLine("Daily reward already collected today");
+            }
+
             for (int second = 1; second <= 5; second++) {
                 Scene.Frame(1f);
                 Console.WriteLine(second + " s: cash " + ((double)game.map.cash).FormatNumber(false) + ", " + game.map.moneyPS.FormatNumber(false) + "/s, buildings: " + Buildings(game.map));
+            }
+
+            if (game.zeppelin.gameObject.activeSelf) {
+                game.zeppelin.SendMessage("OnMouseDown");
+                Console.WriteLine("Tapped the zeppelin: " + game.uiZeppelinReward.Reward1.label.text + " gold, spin offered: " + game.uiZeppelinReward.WatchAd.interactable);
             }
 
             game.Save();

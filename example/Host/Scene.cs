@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using DG.Tweening;
+using GameServer;
 using UnityEngine;
 using meldenex.assets;
 using meldenex.assets.values;
@@ -53,8 +54,9 @@ namespace meldenex.example {
             game.uiCreateBuildingPanel.CellTemplate.AddComponent<UICreateBuildingType>();
             game.uiExtractor.DepletedGO.SetActive(false);
 
-            // The ad network's object, and the daily reward's eight slots in a row, the current one among them.
+            // The ad network's object, the game server beside the save, and the daily reward's eight slots in a row, the current one among them.
             root.AddComponent<AndroidAdsControl>();
+            game.gameSparks.server = new Server(persistentDataPath);
             UIDailyReward daily = game.uiDailyReward;
             GameObject row = new GameObject("Rewards");
             row.transform.SetParent(daily.transform, false);

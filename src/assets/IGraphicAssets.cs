@@ -4,5 +4,6 @@ using meldenex.data;
 namespace meldenex.assets {
 	public interface IGraphicAssets {
 		Sprite GetDrill(ResourceType type);
+		Sprite GetZeppelin(int direction);
 	}
 }

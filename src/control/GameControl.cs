@@ -27,6 +27,7 @@ namespace meldenex.control {
         public Values values;
         public UIGame uiGame;
         public TouchCamera touchCamera;
+        public Zeppelin zeppelin;
         public UICards uiCards;
 
         public UIExtractor uiExtractor;
@@ -92,6 +93,7 @@ namespace meldenex.control {
                 NewGame();
             }
             gameSparks.CheckDailyReward(false);
+            zeppelin.SetOff();
         }
 
         void Update() {
@@ -218,9 +220,17 @@ namespace meldenex.control {
             deleteMode = false;
         }
 
+        // The building screen's name button: the rename window with the selected building's name.
+        public void OpenRenameBuilding() {
+            uiRenameBuilding.gameObject.SetActive(true);
+            uiRenameBuilding.Open(currentTile.building.name);
+        }
+
         void OnRenameBuilding() {
             currentTile.building.name = uiRenameBuilding.newName.text;
             uiRenameBuilding.gameObject.SetActive(false);
+            if (uiExtractor.gameObject.activeSelf) uiExtractor.Setup(uiExtractor.buildingData);
+            if (uiFactory.gameObject.activeSelf) uiFactory.Setup(uiFactory.buildingData);
         }
 
         public void OpenCards(ICardReceiver receiver) {

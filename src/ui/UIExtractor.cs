@@ -149,6 +149,7 @@ namespace meldenex.ui
 		{
 			this.buildingData = buildingData;
 			hasBuilding = true;
+			Name.text = buildingData.name;
 			
 			buildingModeSlider.value = (float)(int)buildingData.mode;
 			

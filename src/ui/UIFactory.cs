@@ -117,6 +117,7 @@ namespace meldenex.ui
 		public void Setup(ExtractorBuilding buildingData)
 		{
 			this.buildingData = buildingData;
+			Name.text = buildingData.name;
 
 			buildingModeSlider.value = (float)(int)buildingData.mode;
 			

@@ -60,9 +60,9 @@ namespace meldenex.tests {
 
         [Fact]
         public void DailyRewardShownAtStartCollectedOnceADay() {
-            GameControl game = GameTest.Start();
+            string folder = GameTest.NewFolder();
+            GameControl game = GameTest.Start(folder);
             UIDailyReward daily = game.uiDailyReward;
-            Server server = game.gameSparks.server;
             Assert.True(daily.gameObject.activeSelf);
             Assert.Equal(0, daily.currentReward.transform.GetSiblingIndex());
             Assert.Equal("1", daily.currentReward.day.text);
@@ -78,6 +78,13 @@ namespace meldenex.tests {
             Assert.False(daily.gameObject.activeSelf);
             Assert.Equal(cash + 123, game.map.cash, 3);
 
+            // A restart the same day: the server remembers the collect.
+            game = GameTest.Start(folder);
+            daily = game.uiDailyReward;
+            Server server = game.gameSparks.server;
+            Assert.False(daily.gameObject.activeSelf);
+            Assert.Equal(1, server.daysInARow);
+
             // The next day, the third in a row: a crystal.
             server.daysInARow = 2;
             server.clock = () => DateTime.Now.AddDays(1);
@@ -92,25 +99,36 @@ namespace meldenex.tests {
         }
 
         [Fact]
-        public void ZeppelinSpinPaysAndTheNextWaits() {
-            GameControl game = GameTest.Start();
+        public void ZeppelinTappedPaysGoldAndItsSpinThenWaits() {
+            string folder = GameTest.NewFolder();
+            GameControl game = GameTest.Start(folder);
             UIZeppelinReward zeppelin = game.uiZeppelinReward;
-            Server server = game.gameSparks.server;
             game.map.AddCash(1000, false);
             double cash = game.map.cash;
-            zeppelin.Open("1.2K");
-            Assert.Equal("1.2K", zeppelin.Reward1.label.text);
+            Assert.True(game.zeppelin.gameObject.activeSelf);
+            game.zeppelin.SendMessage("OnMouseDown");
+            Assert.Equal(70, game.map.cash - cash, 3);
+            Assert.False(game.zeppelin.gameObject.activeSelf);
+            Assert.True(zeppelin.gameObject.activeSelf);
+            Assert.Equal("70", zeppelin.Reward1.label.text);
             Assert.True(zeppelin.WatchAd.interactable);
 
+            cash = game.map.cash;
             zeppelin.WatchAd.onClick.Invoke();
-            string drawn = server.lastSpinReward;
+            string drawn = game.gameSparks.server.lastSpinReward;
             Assert.Equal(drawn == "TC1" ? 1 : 0, (int)game.gameData.crystals);
             Assert.Equal(drawn == "COLA10" ? 10 : 0, game.gameData.cola);
-            Assert.Equal(drawn == "GOLD" ? 70 : 0, game.map.cash - cash, 3);
+            Assert.Equal(drawn == "GOLD" ? 1070 * 0.07f : 0, game.map.cash - cash, 3);
             for (int i = 0; i < 6; i++) Scene.Frame(1f);
             Assert.True(zeppelin.Reward2.gameObject.activeSelf);
-            Assert.NotNull(server.save);
 
+            // A restart: the server remembers the spin, so the zeppelin waits.
+            game = GameTest.Start(folder);
+            zeppelin = game.uiZeppelinReward;
+            Server server = game.gameSparks.server;
+            Assert.Equal(drawn, server.lastSpinReward);
+            Assert.NotNull(server.save);
+            Assert.False(game.zeppelin.gameObject.activeSelf);
             server.clock = () => DateTime.Now.AddSeconds(100);
             zeppelin.Open("1");
             Assert.False(zeppelin.WatchAd.interactable);
@@ -159,6 +177,10 @@ namespace meldenex.tests {
             options.newGameConfirm.confirm.onClick.Invoke();
             Assert.NotSame(map, game.map);
             Assert.False(options.gameObject.activeSelf);
+
+            Server server = GameTest.Start(folder).gameSparks.server;
+            Assert.Equal(game.gameSparks.server.save, server.save);
+            Assert.Equal(Social.localUser.userName, server.userName);
         }
 
         [Fact]
@@ -211,15 +233,18 @@ namespace meldenex.tests {
             GameControl game = GameTest.Start();
             UIRenameBuilding rename = game.uiRenameBuilding;
             ExtractorBuilding extractor = Extractor(game.map, 0, 2);
-            game.currentTile = extractor.tile;
-            rename.gameObject.SetActive(true);
-            rename.Open(extractor.name);
+            game.OnSelectTile(extractor.tile);
+            Assert.Equal(extractor.name, game.uiExtractor.Name.text);
+            game.OpenRenameBuilding();
+            Assert.True(rename.gameObject.activeSelf);
+            Assert.Equal(extractor.name, rename.newName.text);
             rename.newName.text = "";
             Assert.False(rename.confirm.interactable);
             rename.newName.text = "Big Mine";
             Assert.True(rename.confirm.interactable);
             rename.confirm.onClick.Invoke();
             Assert.Equal("Big Mine", extractor.name);
+            Assert.Equal("Big Mine", game.uiExtractor.Name.text);
             Assert.False(rename.gameObject.activeSelf);
 
             UIInventoryItem item = new GameObject().AddComponent<UIInventoryItem>();

@@ -6,7 +6,8 @@ namespace meldenex.control.platforms {
     public class GameSparksControl: MonoBehaviour {
         const int ZeppelinSeconds = 480;
 
-        public Server server = new Server();
+        // The game server, which the host connects.
+        public Server server;
 
         public void LogError(string message, string stackTrace) {
             server.LogError(message, stackTrace);
