@@ -19,7 +19,11 @@ namespace meldenex.example {
                     Console.Write("Area " + area.type + " at " + area.coords.row + "," + area.coords.col + ", level " + area.level);
                     if (area.explored) {
                         Metropolis city = area.metropolis;
-                        Console.WriteLine(", explored: " + area.tiles.FindAll(t => t.hasAccess).Count + " of " + area.tiles.Count + " tiles reachable, city at " + city.tile.coords.row + "," + city.tile.coords.col + " asks for " + city.factoryResource.ingredient1.quantity + " " + city.factoryResource.ingredient1.type);
+                        int reachable = 0;
+                        foreach (Tile tile in area.tiles) {
+                            if (tile.hasAccess) reachable++;
+                        }
+                        Console.WriteLine(", explored: " + reachable + " of " + area.tiles.Count + " tiles reachable, city at " + city.tile.coords.row + "," + city.tile.coords.col + " asks for " + city.factoryResource.ingredient1.quantity + " " + city.factoryResource.ingredient1.type);
                     } else {
                         Console.WriteLine(", unexplored");
                     }

@@ -53,7 +53,7 @@ namespace meldenex.control {
         public Tile currentTile;
         public int buyAmount;
 
-        // Buildings at work
+        // The template of the cargo shown moving between neighbours, and its copies
         public MovingCargo movingCargo;
         private List<MovingCargo> movingCargos = new List<MovingCargo>();
 
@@ -70,14 +70,8 @@ namespace meldenex.control {
             gameData = new GameData();
             cards = new PlayerCards();
             buyAmount = 1;
-
-            // Buildings at work
             RegisterBuildingEvents();
-
-            // Trains
             uiTrain.routeEvent += OnRouteEvent;
-
-            // Panels
             uiRenameBuilding.confirmed += OnRenameBuilding;
         }
 
@@ -124,7 +118,10 @@ namespace meldenex.control {
         }
 
         public void AddDirectMovingCargo(ExtractorBuilding source, Building target, ResourceType type, long amount) {
-            MovingCargo cargo = movingCargos.Find(c => !c.gameObject.activeSelf);
+            MovingCargo cargo = null;
+            for (int i = 0; cargo == null && i < movingCargos.Count; i++) {
+                if (!movingCargos[i].gameObject.activeSelf) cargo = movingCargos[i];
+            }
             if (cargo == null) {
                 cargo = Instantiate(movingCargo);
                 movingCargos.Add(cargo);
@@ -194,7 +191,6 @@ namespace meldenex.control {
             Map old = map;
             double colonists = old.mapValues.SpecialCashPerRocket * pad.launchBoost * pad.launchBoost * pad.rockets;
             uiResetPanel.Open(pad);
-            pad.SetLaunchDate();
             NewGame();
             map.lifeTimeCash = old.lifeTimeCash;
             map.keys = old.keys;
@@ -204,7 +200,6 @@ namespace meldenex.control {
             map.boostLevels = old.boostLevels + (int)colonists;
             map.UpdateBoost();
             map.ResetPrestigeTime();
-            pad.rockets = 0;
             Save();
         }
 
@@ -384,7 +379,7 @@ namespace meldenex.control {
             touchCamera.MoveCameraTo(HexMap.GetPosition(city.tile.coords.row, city.tile.coords.col));
         }
 
-        // Buildings at work: the screens' events, the factory choice and the launch
+        // The building screens' events and the factory chosen on the create panel
         private void RegisterBuildingEvents() {
             uiExtractor.buildingEvent += delegate (BuildingEventType type) { OnBuildingEvent(type, uiExtractor.buildingData, uiExtractor.mode); uiExtractor.Setup(uiExtractor.buildingData); };
             uiFactory.buildingEvent += delegate (BuildingEventType type) { OnBuildingEvent(type, uiFactory.buildingData, uiFactory.mode); uiFactory.Setup(uiFactory.buildingData); };

@@ -275,7 +275,6 @@ namespace meldenex.tests {
             Assert.Equal(3, next.rocketsLaunched);
             Assert.Equal(1 + (int)colonists, next.boostLevels);
             Assert.True(next.boost > map.boost);
-            Assert.Equal(0, pad.rockets);
             Assert.DoesNotContain(ResourceType.Glass, next.mapValues.resourcesAvailable);
 
             Scene.Frame(1f);

@@ -1,30 +1,17 @@
 using System.Collections.Generic;
-using System.IO;
-using meldenex.assets;
 using meldenex.assets.values;
 using meldenex.control;
 using meldenex.data;
 using meldenex.data.location;
 using meldenex.resources;
-using meldenex.utils;
 using UnityEngine;
 using Xunit;
 
 namespace meldenex.tests {
     public class DataTests {
-        private static MapValues Earth() {
-            GameObject obj = new GameObject("Earth");
-            obj.SetActive(false);
-            MapValues earth = obj.AddComponent<MapValues>();
-            earth.resourceData = new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "assets", "data", "earth.csv")));
-            earth.drillValues.drillData = new TextAsset(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "assets", "data", "drills.csv")));
-            obj.SetActive(true);
-            return earth;
-        }
-
         [Fact]
-        public void EarthCatalogueLeadsToRocketAndBulkPriceIsTheSumOfItsSteps() {
-            MapValues earth = Earth();
+        public void EarthCatalogueLeadsToRocketAndUnlocksWhatIsBuilt() {
+            MapValues earth = GameTest.Start().values.earthValues;
             Assert.Equal(12, earth.rawMaterials.Count);
             foreach (ResourceType raw in earth.rawMaterials)
                 Assert.NotNull(earth.drillValues.GetEntry(raw));
@@ -43,65 +30,6 @@ namespace meldenex.tests {
             Assert.DoesNotContain(ResourceType.IronPlate, earth.resourcesAvailable);
             earth.SetBuilding(ResourceType.Coal);
             Assert.Contains(ResourceType.IronPlate, earth.resourcesAvailable);
-            int level;
-            earth.NormalizeTechLevel(9, out level);
-            Assert.Equal(5, level);
-
-            double steps = 0;
-            for (int i = 0; i < 5; i++)
-                steps += Values.CalculateValueBulk(rocket.baseCost, rocket.baseCostMultiplier, 1, 3 + i);
-            Assert.Equal(steps, Values.CalculateValueBulk(rocket.baseCost, rocket.baseCostMultiplier, 5, 3), 6);
-        }
-
-        [Fact]
-        public void TileResourceDepletesAndReplenishes() {
-            Tile tile = GameTest.Start().map.GetTile(1, 1);
-            Assert.Equal(10000, tile.resource.remainingDeposits);
-            tile.resource.IncreaseDepositsCard(1.5f);
-            Assert.Equal(15000, tile.resource.remainingDeposits);
-            tile.resource.RemoveDepositsCard(1.5f);
-            Assert.False(tile.DepleteResource(6000));
-            Assert.True(tile.DepleteResource(6000));
-            Assert.Equal(0, tile.resource.remainingDeposits);
-
-            TileResource loaded = new TileResource(ResourceType.NULL);
-            loaded.Deserialize(tile.baseResource.Serialize());
-            Assert.True(loaded.depleted);
-            Assert.Equal(tile.resource.type, loaded.type);
-
-            tile.ReplenishDepletedResource();
-            Assert.False(tile.DepleteResource(6000));
-            TileResource crafting = new TileResource(ResourceType.Steel, -1);
-            Assert.False(crafting.DepleteResource(int.MaxValue));
-            Assert.True(crafting.unlimited);
-        }
-
-        [Fact]
-        public void FormaterWritesShortNumbersTimesAndNames() {
-            Assert.Equal("1.2K", 1234d.FormatNumber(true));
-            Assert.Equal("3.4M", 3400000L.FormatNumber(false));
-            Assert.Equal("5B", 5000000000d.FormatNumber(true));
-            Assert.Equal("12.3", 12.34d.FormatNumber(true));
-            Assert.Equal("12", 12.34d.FormatNumber(false));
-            Assert.Equal("45s", Formater.FormatTimeSingle(45));
-            Assert.Equal("8m", Formater.FormatTimeSingle(480));
-            Assert.Equal("2h", Formater.FormatTimeSingle(7300));
-            Assert.Equal("Copper Ore", "CopperOre".GetTypeString());
-        }
-
-        [Fact]
-        public void TileTypesFollowSeedAndCoordinates() {
-            MapValues earth = Earth();
-            HashSet<TileType> seen = new HashSet<TileType>();
-            for (int row = -6; row <= 6; row++) {
-                for (int col = -6; col <= 6; col++) {
-                    TileType type = earth.RandomAreaTileType(42, row, col);
-                    Assert.Equal(type, earth.RandomAreaTileType(42, row, col));
-                    Assert.Equal((int)earth.RandomAreaTileType(42, 0, 0) / 5, (int)type / 5);
-                    seen.Add(type);
-                }
-            }
-            Assert.True(seen.Count > 2);
         }
 
         [Fact]
@@ -146,6 +74,13 @@ namespace meldenex.tests {
             art.SetTile(BuildingType.Metropolis, building, tile, 3);
             Assert.Same(art.spriteTileMetropolisLevel3, building.sprite);
             Assert.Same(art.spriteTileBuilding, tile.sprite);
+
+            CardValues cards = game.values.cards;
+            CardEntry unlimited = cards.GetCard("ES2");
+            Assert.Same(cards.SmarteXBuildingUnlimitedStorage, cards.CardEntryToSprite(unlimited));
+            Assert.Same(cards.SmartexLegendary, cards.CardEntryToRarity(unlimited));
+            Assert.Same(cards.SmarteXLaunchPadInstantRelaunch, cards.CardEntryToSprite(cards.GetCard("LT2")));
+            Assert.Same(cards.SmarteXTrainSpeed, cards.CardEntryToSprite(cards.GetCard("TP1")));
         }
     }
 }

@@ -252,27 +252,5 @@ namespace meldenex.tests {
             Assert.Equal("Passenger", item.title.text);
             Assert.Equal("For City 3", item.description.text);
         }
-
-        [Fact]
-        public void ResumeDoubledByAnAd() {
-            string folder = GameTest.NewFolder();
-            GameControl game = GameTest.Start(folder);
-            Extractor(game.map, 0, 2, BuildingMode.Sell);
-            game.Save();
-            string file = Path.Combine(folder, "save.json");
-            JObject save = JObject.Parse(File.ReadAllText(file));
-            save["Map"]["LastTimeStamp"] = DateTime.Now.AddMinutes(-10).Ticks.ToString();
-            File.WriteAllText(file, save.ToString());
-
-            game = GameTest.Start(folder);
-            UIResume resume = game.uiResume;
-            Assert.True(resume.amount > 0);
-            Assert.True(resume.watchAd.interactable);
-            double cash = game.map.cash;
-            resume.watchAd.onClick.Invoke();
-            Assert.Equal(resume.amount, game.map.cash - cash, 3);
-            Assert.Equal((2 * resume.amount).FormatNumber(false), resume.EarningLabel.text);
-            Assert.False(resume.watchAd.interactable);
-        }
     }
 }

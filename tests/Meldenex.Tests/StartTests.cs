@@ -8,6 +8,8 @@ using meldenex.data.location;
 using meldenex.example;
 using meldenex.industry;
 using meldenex.map;
+using meldenex.ui.panels;
+using meldenex.utils;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -77,7 +79,7 @@ namespace meldenex.tests {
         }
 
         [Fact]
-        public void SavedGameLoadsBackWithOfflineEarnings() {
+        public void SavedGameLoadsBackWithOfflineEarningsThatAnAdDoubles() {
             string folder = GameTest.NewFolder();
             GameControl game = GameTest.Start(folder);
             Map map = game.map;
@@ -88,10 +90,16 @@ namespace meldenex.tests {
             map.AddBuilding(tile, extractor);
             extractor.IncreaseLevel(2);
             extractor.mode = BuildingMode.Hold;
+            Tile planks = map.GetArea(0, 0).tiles.First(t => t.hasAccess && !t.hasBuilding && t != tile);
+            game.OnSelectTile(planks);
+            game.Create(BuildingType.Factory, ResourceType.Planks);
+            (planks.building as FactoryBuilding).factoryStorages[ResourceType.RawWood].stored = 2;
+            planks.building.mode = BuildingMode.Sell;
             map.AddCash(1234.5, false);
             game.gameData.crystals = 7;
             game.Save();
             string before = Snapshot(game);
+            double cash = map.cash;
 
             string file = Path.Combine(folder, "save.json");
             JObject save = JObject.Parse(File.ReadAllText(file));
@@ -102,15 +110,24 @@ namespace meldenex.tests {
             Assert.NotSame(map, loaded.map);
             Assert.Equal(before, Snapshot(loaded));
             Assert.False(loaded.uiWelcome.gameObject.activeSelf);
-            Assert.True(loaded.uiResume.gameObject.activeSelf);
-            Assert.Equal("You were away for 720 minutes", loaded.uiResume.TimeLabel.text);
-            Assert.Equal("0", loaded.uiResume.EarningLabel.text);
+            UIResume resume = loaded.uiResume;
+            Assert.True(resume.gameObject.activeSelf);
+            Assert.Equal("You were away for 720 minutes", resume.TimeLabel.text);
+            Assert.Equal(GameData.Max_Seconds * loaded.map.moneyPS, resume.amount, 3);
+            Assert.True(resume.amount > 0);
+            Assert.Equal(resume.amount.FormatNumber(false), resume.EarningLabel.text);
+            Assert.Equal(cash + resume.amount, (double)loaded.map.cash, 3);
+
+            resume.watchAd.onClick.Invoke();
+            Assert.Equal(cash + 2 * resume.amount, (double)loaded.map.cash, 3);
+            Assert.Equal((2 * resume.amount).FormatNumber(false), resume.EarningLabel.text);
+            Assert.False(resume.watchAd.interactable);
         }
 
         private static string Snapshot(GameControl game) {
             Map map = game.map;
             StringBuilder sb = new StringBuilder(JsonConvert.SerializeObject(game.gameData.Serialize()));
-            sb.Append(map.cash + " " + map.keys + " " + map.seed);
+            sb.Append(map.keys + " " + map.seed);
             foreach (Area a in map.idAreas.Values.OrderBy(a => a.id))
                 sb.Append(string.Join(",", "\nA", a.id, a.type, a.level, a.explored, a.coords.row, a.coords.col, a.tiles.Count, a.boost));
             foreach (Tile t in map.idTiles.Values.OrderBy(t => t.id)) {

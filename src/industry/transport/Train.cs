@@ -91,7 +91,12 @@ namespace meldenex.industry.transport
 
 				stop.source.storage.RemoveAmount(amount);
 				weight += amount;
-				c = cargo.Find(x => x.source == stop.source && x.target == stop.target);
+				c = null;
+				for (int j = 0; c == null && j < cargo.Count; ++j)
+				{
+					if (cargo[j].source == stop.source && cargo[j].target == stop.target)
+						c = cargo[j];
+				}
 				if (c == null)
 				{
 					c = new Cargo();
@@ -120,8 +125,18 @@ namespace meldenex.industry.transport
 
 				// A launch pad keeps no ingredient storages; a city's task may have moved on to another resource
 				factory = c.target as FactoryBuilding;
-				storage = c.target is Warehouse ? (c.target as Warehouse).GetStorage(c.type) : factory != null && factory.factoryStorages != null && factory.factoryStorages.ContainsKey(c.type) ? factory.factoryStorages[c.type] : null;
-				amount = storage == null ? c.target.CraftingRequiredAmount(c.type) : storage.unlimited ? c.amount : storage.limit - storage.stored;
+				storage = null;
+				if (c.target is Warehouse)
+					storage = (c.target as Warehouse).GetStorage(c.type);
+				else if (factory != null && factory.factoryStorages != null && factory.factoryStorages.ContainsKey(c.type))
+					storage = factory.factoryStorages[c.type];
+
+				if (storage == null)
+					amount = c.target.CraftingRequiredAmount(c.type);
+				else if (storage.unlimited)
+					amount = c.amount;
+				else
+					amount = storage.limit - storage.stored;
 				amount = Math.Min(c.amount, amount);
 				if (amount > 0)
 				{
@@ -218,8 +233,7 @@ namespace meldenex.industry.transport
 
 		private void AddStop(List<TrainStop> old, ExtractorBuilding source, Building target, TrainStation sourceStation, TrainStation targetStation)
 		{
-			Predicate<TrainStop> same = x => x.source == source && x.target == target;
-			if (stops.Exists(same))
+			if (FindStop(stops, source, target) != null)
 				return;
 
 			TrainStop stop = new TrainStop();
@@ -229,14 +243,25 @@ namespace meldenex.industry.transport
 			stop.targetStation = targetStation;
 			if (tempStops != null)
 			{
-				stop.enabled = tempStops.Exists(same);
+				stop.enabled = FindStop(tempStops, source, target) != null;
 			}
 			else
 			{
-				TrainStop known = old.Find(same);
+				TrainStop known = FindStop(old, source, target);
 				stop.enabled = known != null ? known.enabled : autoStops;
 			}
 			stops.Add(stop);
+		}
+
+		// The stop of the list from the source to the target, or null
+		private static TrainStop FindStop(List<TrainStop> list, ExtractorBuilding source, Building target)
+		{
+			for (int i = 0; i < list.Count; ++i)
+			{
+				if (list[i].source == source && list[i].target == target)
+					return list[i];
+			}
+			return null;
 		}
 
 		public void SetPath(List<Tile> path, List<TrainStation> stations)
@@ -299,7 +324,15 @@ namespace meldenex.industry.transport
 		// Tracks or a station were deleted: the station leaves the route and a path through the tile is made again
 		public void TracksDeleted(Tile tile, TrainTracks tracks)
 		{
-			int removed = route.RemoveAll(x => x == tracks);
+			int removed = 0;
+			for (int i = route.Count - 1; i >= 0; --i)
+			{
+				if (route[i] == tracks)
+				{
+					route.RemoveAt(i);
+					removed++;
+				}
+			}
 			for (int i = route.Count - 1; i >= 1; --i)
 			{
 				if (route[i] == route[i - 1])
@@ -316,12 +349,33 @@ namespace meldenex.industry.transport
 			data.Add(Fields.Level, level);
 			data.Add(Fields.Value, pathI);
 			data.Add(Fields.Value2, direction);
-			data.Add(Fields.Route, route.ConvertAll(x => x.tile.id));
+			List<int> ids = new List<int>();
+			for (int i = 0; i < route.Count; ++i)
+				ids.Add(route[i].tile.id);
+			data.Add(Fields.Route, ids);
 			if (path != null)
-				data.Add(Fields.Path, path.ConvertAll(x => x.id));
-			data.Add(Fields.Cargo, cargo.ConvertAll(x => x.Serialize()));
+			{
+				ids = new List<int>();
+				for (int i = 0; i < path.Count; ++i)
+					ids.Add(path[i].id);
+				data.Add(Fields.Path, ids);
+			}
+			List<Dictionary<string, object>> cargoData = new List<Dictionary<string, object>>();
+			for (int i = 0; i < cargo.Count; ++i)
+				cargoData.Add(cargo[i].Serialize());
+			data.Add(Fields.Cargo, cargoData);
 			if (!autoStops)
-				data.Add(Fields.Stops, string.Join(",", (tempStops ?? stops.FindAll(x => x.enabled)).ConvertAll(x => x.source.id + "," + x.target.id)));
+			{
+				// The stops still waiting from the load, or the enabled ones: source and target ids in pairs
+				List<TrainStop> list = tempStops ?? stops;
+				List<string> pairs = new List<string>();
+				for (int i = 0; i < list.Count; ++i)
+				{
+					if (tempStops != null || list[i].enabled)
+						pairs.Add(list[i].source.id + "," + list[i].target.id);
+				}
+				data.Add(Fields.Stops, string.Join(",", pairs));
+			}
 			if (card != null)
 				data.Add(Fields.Card, card.cardData.cardID);
 			return data;
