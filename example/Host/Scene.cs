@@ -4,6 +4,7 @@ using System.IO;
 using DG.Tweening;
 using GameServer;
 using UnityEngine;
+using UnityEngine.UI;
 using meldenex.assets;
 using meldenex.assets.values;
 using meldenex.control;
@@ -53,6 +54,10 @@ namespace meldenex.example {
             game.uiFabricator.slots = slots.ToArray();
             game.uiCreateBuildingPanel.CellTemplate.AddComponent<UICreateBuildingType>();
             game.uiExtractor.DepletedGO.SetActive(false);
+
+            // The building screens' name buttons, wired to the rename window
+            game.uiExtractor.Name.gameObject.AddComponent<Button>().onClick.AddListener(game.OpenRenameBuilding);
+            game.uiFactory.Name.gameObject.AddComponent<Button>().onClick.AddListener(game.OpenRenameBuilding);
 
             // The ad network's object, the game server beside the save, and the daily reward's eight slots in a row, the current one among them.
             root.AddComponent<AndroidAdsControl>();
