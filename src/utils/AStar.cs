@@ -44,7 +44,7 @@ namespace meldenex.utils {
             return null;
         }
 
-        private static int Distance(Tile a, Tile b) {
+        public static int Distance(Tile a, Tile b) {
             int dr = a.coords.row - b.coords.row;
             int dc = a.coords.col - b.coords.col;
             return (Math.Abs(dr) + Math.Abs(dc) + Math.Abs(dr + dc)) / 2;

@@ -25,7 +25,7 @@ namespace meldenex.tests {
             Assert.True(start.explored);
             Assert.Equal(13 * 13, start.tiles.Count);
             Assert.All(start.tiles, t => Assert.Contains(t.baseResource.type, game.values.earthValues.rawMaterials));
-            Assert.All(start.tiles, t => Assert.Equal(t.friendlinessLevel <= 2, t.hasAccess));
+            Assert.All(start.tiles, t => Assert.Equal(t.friendlinessLevel <= 2 || AStar.Distance(t, start.metropolis.tile) == 1, t.hasAccess));
             Assert.Same(start.metropolis, map.GetTile(0, 0).building);
             Assert.Equal(5, map.idAreas.Count);
             foreach (Area area in map.idAreas.Values.Where(a => a != start)) {
@@ -97,6 +97,7 @@ namespace meldenex.tests {
             planks.building.mode = BuildingMode.Sell;
             map.AddCash(1234.5, false);
             game.gameData.crystals = 7;
+            for (int i = 0; i < 6; i++) map.Neighboor(city.tile, (Direction)i).friendlinessLevel = 5;
             game.Save();
             string before = Snapshot(game);
             double cash = map.cash;
@@ -122,6 +123,12 @@ namespace meldenex.tests {
             Assert.Equal(cash + 2 * resume.amount, (double)loaded.map.cash, 3);
             Assert.Equal((2 * resume.amount).FormatNumber(false), resume.EarningLabel.text);
             Assert.False(resume.watchAd.interactable);
+
+            // the city's neighbours stay reachable whatever their level
+            Tile next = loaded.map.Neighboor(loaded.map.GetTile(0, 0), Direction.E);
+            loaded.OnSelectTile(next);
+            loaded.Create(BuildingType.Station, ResourceType.NULL);
+            Assert.True(next.hasBuilding);
         }
 
         private static string Snapshot(GameControl game) {

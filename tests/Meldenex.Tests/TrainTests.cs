@@ -97,6 +97,23 @@ namespace meldenex.tests {
             Route(game, Station(game, 2, 3));
             for (int i = 0; i < 15 && pad.rockets == 0; i++) Scene.Frame(1f);
             Assert.Equal(4, pad.rockets);
+
+            // cargo for the city whose task another delivery completes leaves the train there and frees its weight
+            Metropolis city = game.map.GetArea(0, 0).metropolis;
+            ResourceType task = city.factoryResource.ingredient1.type;
+            game.map.mapValues.SetBaseResource(game.map.GetTile(3, -1), task);
+            Build(game, 3, -1, BuildingType.Extractor);
+            Build(game, 1, 0, BuildingType.Station);
+            Train train = Route(game, Station(game, 1, 0));
+            for (int i = 0; i < 30 && !train.cargo.Exists(c => c.type == task); i++) Scene.Frame(1f);
+            city.AddResource(task, city.factoryResource.ingredient1.quantity);
+            while (city.HasCraftingRequirement(task)) city.LoadTask();
+            for (int i = 0; i < 30 && train.weight > 0; i++) Scene.Frame(1f);
+            Assert.Equal(0, train.weight);
+            Assert.Empty(train.cargo);
+            rockets.storage.StoreAmount(train.weightLimit);
+            for (int i = 0; i < 30 && train.weight == 0; i++) Scene.Frame(1f);
+            Assert.Equal(train.weightLimit, Assert.Single(train.cargo).amount);
         }
 
         [Fact]
@@ -110,9 +127,13 @@ namespace meldenex.tests {
             Assert.Equal(new List<Tile>() { a.tile }, train.path);
             Assert.Equal("Stations 2 / 5", game.uiTrain.Stations.text);
             Assert.True(game.uiTrain.TrainStationItems[1].warning.activeSelf);
+            Assert.True(game.uiTrain.GetTrainStopHex(c).warning.activeSelf);
 
-            // C off the route, then B, C and back to A: the path stops at B and C is marked
-            Route(game, c, b, c, a);
+            // C off the route leaves no warning; then B, C and back to A: the path stops at B and C is marked
+            game.uiTrain.GetTrainStopHex(c).button.onClick.Invoke();
+            Assert.False(game.uiTrain.TrainStationItems[1].warning.activeSelf);
+            Assert.False(game.uiTrain.GetTrainStopHex(c).warning.activeSelf);
+            Route(game, b, c, a);
             Assert.Equal(new List<TrainStation>() { a, b, c, a }, train.route);
             Assert.True(train.hasPath);
             Assert.Same(b.tile, train.path[train.pathL - 1]);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using meldenex.industry;
 using meldenex.serialize;
+using meldenex.utils;
 
 namespace meldenex.data.location
 {
@@ -57,12 +58,12 @@ namespace meldenex.data.location
 			boost = productionBoost;
 		}
 
-		// A tile is reachable when its friendliness level is at most its city's friendliness.
+		// A tile is reachable when its friendliness level is at most its city's friendliness, or when it is next to the city.
 		public void FriendlinessChanged()
 		{
 			for (int i = tiles.Count - 1; i >= 0; i--)
 			{
-				tiles[i].hasAccess = hasMetropolis && tiles[i].friendlinessLevel <= metropolis.friendliness;
+				tiles[i].hasAccess = hasMetropolis && (tiles[i].friendlinessLevel <= metropolis.friendliness || AStar.Distance(tiles[i], metropolis.tile) <= 1);
 				tiles[i].OnTileUpdate();
 			}
 		}

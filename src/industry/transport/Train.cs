@@ -110,7 +110,7 @@ namespace meldenex.industry.transport
 			}
 		}
 
-		// Unloads at the current tile the cargo bound for it, as far as its target has room
+		// Unloads at the current tile the cargo bound for it, as far as its target has room; drops what its target no longer asks for
 		public void CheckForUnloadCargo()
 		{
 			Cargo c;
@@ -144,8 +144,11 @@ namespace meldenex.industry.transport
 					c.amount -= amount;
 					weight -= amount;
 				}
-				if (c.amount <= 0)
+				if (c.amount <= 0 || !c.target.HasCraftingRequirement(c.type))
+				{
+					weight -= c.amount;
 					cargo.RemoveAt(i);
+				}
 			}
 		}
 

@@ -294,16 +294,16 @@ namespace meldenex.ui.panels {
 
             var itemsCount = route.Count;
             var stopItems = TrainStationItems.Count;
-            if (itemsCount <= 1) {
-                UpdateStops();
-                return;
-            }
-
             for (int c = 0; c < stopItems; c ++) {
                 TrainStationItems[c].ShowWarning(false);
                 if (TrainStationItems[c].station != null)
                     _hexStations[TrainStationItems[c].station].ShowWarning(false);
             }
+            if (itemsCount <= 1) {
+                UpdateStops();
+                return;
+            }
+
             UpdateStops();
             if (train.hasPath && train.path[train.pathL - 1] != train.route[train.route.Count - 1].tile ) {
                 TrainStation from = route[0];
