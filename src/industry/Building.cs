@@ -158,7 +158,7 @@ namespace meldenex.industry
 				GameControl.game.cards.ActivateCard(this, obj.ToString());
 			}
 
-			if(mode == BuildingMode.Store)
+			if(mode == BuildingMode.Off)
 			{
 				SetWarning(WarningType.Off);
 			}

@@ -208,7 +208,7 @@ namespace meldenex.industry
 
 			if (data.TryGetValue(Fields.Quantity2, out tempObj))
 			{
-				requirement2 = System.Convert.ToInt32(tempObj);
+				requirement2 = System.Convert.ToInt64(tempObj);
 			}
 
 			if (data.TryGetValue(Fields.Type1, out tempObj))

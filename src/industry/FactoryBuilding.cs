@@ -131,8 +131,8 @@ namespace meldenex.industry
 			{
 				ResourceQuantity transferItem2 = factoryResource.ingredient2;
 				Storage storage2 = factoryStorages[transferItem2.type];
-				storage1.RemoveAmount(ticks * transferItem1.quantity);
-				storage2.RemoveAmount(ticks * transferItem2.quantity);
+				storage1.RemoveAmount((long)(ticks * transferItem1.quantity * materialBoost));
+				storage2.RemoveAmount((long)(ticks * transferItem2.quantity * materialBoost));
 
 				if (ticks < level)
 				{
@@ -145,7 +145,7 @@ namespace meldenex.industry
 			}
 			else
 			{
-				storage1.RemoveAmount(ticks * transferItem1.quantity);
+				storage1.RemoveAmount((long)(ticks * transferItem1.quantity * materialBoost));
 
 				if (ticks < level)
 				{

@@ -78,7 +78,7 @@ namespace meldenex.industry
 				}
 				else
 				{
-					lastLaunch = System.DateTime.Now - System.TimeSpan.FromDays(1) + System.TimeSpan.FromMinutes(card.cardData.amount);
+					lastLaunch = System.DateTime.Now - System.TimeSpan.FromMinutes(card.cardData.amount);
 				}
 			}
 			else
@@ -156,11 +156,6 @@ namespace meldenex.industry
 				id = System.Convert.ToInt32(tempObj);
 			}
 
-			if (data.TryGetValue(Fields.LastTimeStamp, out tempObj))
-			{
-				lastLaunch = new System.DateTime(System.Convert.ToInt64(tempObj));
-			}
-
 			if (data.TryGetValue(Fields.Value, out tempObj))
 			{
 				rockets = System.Convert.ToInt64(tempObj);
@@ -169,6 +164,11 @@ namespace meldenex.industry
 			if (data.TryGetValue(Fields.Card, out tempObj))
 			{
 				GameControl.game.cards.ActivateCard(this, tempObj.ToString());
+			}
+
+			if (data.TryGetValue(Fields.LastTimeStamp, out tempObj))
+			{
+				lastLaunch = new System.DateTime(System.Convert.ToInt64(tempObj));
 			}
 		}
 	}

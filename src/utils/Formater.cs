@@ -8,7 +8,7 @@ namespace meldenex.utils {
         // 1234 -> "1.2K", 3400000 -> "3.4M"; below 1000 one decimal only when showDecimals
         public static string FormatNumber(this double value, bool showDecimals) {
             int i = 0;
-            while (System.Math.Abs(value) >= 1000 && i < suffixes.Length - 1) {
+            while (System.Math.Abs(System.Math.Round(value, i > 0 || showDecimals ? 1 : 0, System.MidpointRounding.AwayFromZero)) >= 1000 && i < suffixes.Length - 1) {
                 value /= 1000;
                 i++;
             }

@@ -72,7 +72,7 @@ namespace meldenex.tests {
         public void LevelStorageAndCostCardsComeOnAndOff() {
             GameControl game = GameTest.Start();
             game.map.cash = 1e9;
-            game.cards.RefreshMyCards(new List<string> { "EL1", "ES1", "ED1" });
+            game.cards.RefreshMyCards(new List<string> { "EL1", "ES1", "ED1", "FM1" });
             ExtractorBuilding extractor = Extractor(game, 0);
 
             Slots(game).Single(s => s.card.cardData.cardID == "EL1").select.onClick.Invoke();
@@ -101,6 +101,18 @@ namespace meldenex.tests {
             OpenCards(game, extractor.tile);
             game.uiCards.removeCard.onClick.Invoke();
             Assert.Equal(cost, extractor.updateCost, 4);
+
+            // Materials -20%: a craft takes the boosted amount of its ingredient.
+            Tile tile = game.map.GetArea(0, 0).tiles.First(t => t.hasAccess && !t.hasBuilding);
+            game.OnSelectTile(tile);
+            game.Create(BuildingType.Factory, ResourceType.Planks);
+            FactoryBuilding factory = tile.building as FactoryBuilding;
+            game.OnSelectTile(tile);
+            game.uiFactory.buttonCards.onClick.Invoke();
+            Slots(game).Single().select.onClick.Invoke();
+            factory.factoryStorages[ResourceType.RawWood].stored = 5;
+            game.uiFactory.buttonProduce.onClick.Invoke();
+            Assert.Equal(5 - factory.craftingAmount1, factory.factoryStorages[ResourceType.RawWood].stored);
         }
 
         [Fact]
@@ -108,10 +120,16 @@ namespace meldenex.tests {
             string folder = GameTest.NewFolder();
             GameControl game = GameTest.Start(folder);
             game.map.cash = 1e9;
-            game.cards.RefreshMyCards(new List<string> { "EL1", "EP1" });
+            game.cards.RefreshMyCards(new List<string> { "EL1", "EP1", "LT1" });
             game.cards.AddCards(new List<string> { "EP1" });
             ExtractorBuilding extractor = Extractor(game, 0);
             Slots(game).Single(s => s.card.cardData.cardID == "EL1").select.onClick.Invoke();
+            Tile padTile = game.map.GetArea(0, 0).tiles.First(t => t.hasAccess && !t.hasBuilding);
+            game.OnSelectTile(padTile);
+            game.Create(BuildingType.LaunchPad, ResourceType.NULL);
+            LaunchPad pad = padTile.building as LaunchPad;
+            game.OpenCards(pad);
+            Slots(game).Single().select.onClick.Invoke();
             game.Save();
 
             GameControl loaded = GameTest.Start(folder);
@@ -121,6 +139,7 @@ namespace meldenex.tests {
             Assert.Equal(1, loaded.cards.ownedCards["EL1"].usages);
             Assert.Equal(2, loaded.cards.GetMaxUsages("EP1"));
             Assert.Equal(0, loaded.cards.ownedCards["EP1"].usages);
+            Assert.Equal(pad.lastLaunch, (loaded.map.GetTile(padTile.coords.row, padTile.coords.col).building as LaunchPad).lastLaunch);
         }
     }
 }

@@ -203,7 +203,10 @@ namespace meldenex.tests {
             GameControl game = GameTest.Start();
             UIMassDelete delete = game.uiMassDelete;
             Map map = game.map;
+            Warehouse warehouse = new Warehouse(map.GetTile(0, 3));
+            map.AddBuilding(warehouse.tile, warehouse);
             Tile one = Extractor(map, 0, 2).tile, two = Extractor(map, 0, -2).tile, city = map.GetTile(0, 0);
+            Building first = one.building;
             delete.Open();
             Assert.False(game.uiGame.openControl.interactable);
 
@@ -213,6 +216,7 @@ namespace meldenex.tests {
             Assert.True(one.hasBuilding);
             delete.deleteConfirm.confirm.onClick.Invoke();
             Assert.False(one.hasBuilding);
+            Assert.DoesNotContain(first, warehouse.directTransfer);
 
             delete.AutoDelete.isOn = true;
             game.OnSelectTile(two);

@@ -140,7 +140,7 @@ namespace meldenex.tests {
             foreach (Tile t in map.idTiles.Values.OrderBy(t => t.id)) {
                 sb.Append(string.Join(",", "\nT", t.id, t.type, t.coords.row, t.coords.col, t.area.id, t.friendlinessLevel, t.hasAccess, t.resource.type, t.resource.remainingDeposits));
                 if (t.hasBuilding)
-                    sb.Append(string.Join(",", "", t.building.type, t.building.level, t.building.mode));
+                    sb.Append(string.Join(",", "", t.building.type, t.building.level, t.building.mode, t.building.warningType));
             }
             foreach (Metropolis m in map.metropolisBuildings) {
                 ResourceType task = m.factoryResource.ingredient1.type;

@@ -495,6 +495,7 @@ namespace meldenex.data.location
                         DeleteTrackNeighboors(tile);
                         extractorsBuildings.Remove(building as ExtractorBuilding);
                         eL = extractorsBuildings.Count;
+                        RemoveDirectNeighboors(tile, building);
                         break;
                     case BuildingType.Factory:
                         DeleteTrackNeighboors(tile);

@@ -44,7 +44,7 @@ namespace meldenex.industry.buildings
             limitBoost = boost;
             if(boost > 1)
             {
-                SetLimit(limit);
+                SetLimit(baselimit);
             }
             else
             {

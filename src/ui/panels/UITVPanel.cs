@@ -61,6 +61,7 @@ namespace meldenex.ui.panels {
         public void TickUpdate() {
             if (GameControl.game.gameData.tvBoost) {
                 Time.text = Formater.FormatTimeSingle(GameControl.game.gameData.boostTVTime);
+                CheckLabels();
             } else {
                 animator.SetBool("play", false);
                 CheckLabels();

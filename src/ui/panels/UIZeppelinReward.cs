@@ -22,6 +22,7 @@ namespace meldenex.ui.panels {
         public GameObject Light;
 
         private int fullCircles = 3;
+        private Tween refresh;
 
         public void Open(string amount) {
             gameObject.SetActive(true);
@@ -54,7 +55,8 @@ namespace meldenex.ui.panels {
                     WatchAdLabel.text = "Next Spin\nin " + Formater.FormatTimeSingle(480 - elapsedLast);
                 }
                 WatchAd.interactable = false;
-                DOVirtual.DelayedCall(480 - elapsedLast, OnRefresh);
+                if (refresh != null) refresh.Kill();
+                refresh = DOVirtual.DelayedCall(480 - elapsedLast, OnRefresh);
             }
         }
 

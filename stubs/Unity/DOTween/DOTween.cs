@@ -125,6 +125,13 @@ namespace DG.Tweening {
         }
     }
 
+    public static class TweenExtensions {
+        // Drops the tween without completing it.
+        public static void Kill(this Tween t) {
+            DOTween.tweens.Remove(t);
+        }
+    }
+
     public static class TweenSettingsExtensions {
         public static T SetEase<T>(this T t, Ease ease) where T: Tween {
             t.ease = ease;
