@@ -116,7 +116,7 @@ namespace meldenex.control {
             var data = new Dictionary<string, object>();
             data[Fields.StartTimeStamp] = startTimeStamp.Ticks.ToString();
             data[Fields.Crystals] = (int)crystals;
-            data[Fields.BoostTime] = (double)boostTVTime;
+            data[Fields.BoostTime] = boostTVTime;
             data[Fields.BoostMultiplier] = boostMultiplier;
             data[Fields.MapType] = (int)mapType;
             data[Fields.MapArea] = (int)mapArea;

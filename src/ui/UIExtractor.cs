@@ -151,7 +151,7 @@ namespace meldenex.ui
 			hasBuilding = true;
 			Name.text = buildingData.name;
 			
-			buildingModeSlider.value = (float)(int)buildingData.mode;
+			buildingModeSlider.value = (int)buildingData.mode;
 			
 			//__check _icon
 			offIcon.SetActive(buildingData.mode == BuildingMode.Off);

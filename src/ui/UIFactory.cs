@@ -119,7 +119,7 @@ namespace meldenex.ui
 			this.buildingData = buildingData;
 			Name.text = buildingData.name;
 
-			buildingModeSlider.value = (float)(int)buildingData.mode;
+			buildingModeSlider.value = (int)buildingData.mode;
 			
 			//__check _icon
 			offIcon.SetActive(buildingData.mode == BuildingMode.Off);

@@ -32,7 +32,7 @@ namespace meldenex.utils {
                 }
                 open.Remove(tile);
                 for (int i = 0; i < 6; ++i) {
-                    next = map.Neighboor(tile, (Direction)(byte)i);
+                    next = map.Neighboor(tile, (Direction)i);
                     if (next == null || !(next.building is TrainTracks) || (cost.ContainsKey(next) && cost[next] <= cost[tile] + 1))
                         continue;
                     cost[next] = cost[tile] + 1;

@@ -35,7 +35,7 @@ namespace meldenex.control.platforms {
                     game.gameData.cola += 10;
                     break;
                 default:
-                    game.map.AddCash((double)game.map.cashSession * 0.123f, false);
+                    game.map.AddCash(game.map.cashSession * 0.123f, false);
                     break;
             }
             server.CollectDaily();

@@ -114,9 +114,9 @@ namespace meldenex.data.location
             trains = new List<Train>();
             astar = new AStar(this);
 
-            lifeTimeCash = (ObscuredDouble)0d;
-            cashSession = (ObscuredDouble)0d;
-            cash = (ObscuredDouble)0d;
+            lifeTimeCash = 0d;
+            cashSession = 0d;
+            cash = 0d;
             lastPrestige = DateTime.Now - TimeSpan.FromDays(1);
             
             techLevel = 1;
@@ -395,7 +395,7 @@ namespace meldenex.data.location
 
             for (int i = 0; i < 6; ++i)
             {
-                tile2 = Neighboor(tile, (Direction)(byte)i);
+                tile2 = Neighboor(tile, (Direction)i);
                 if (tile2 != null && tile2.hasBuilding)
                 {
                     b = tile2.building;
@@ -548,7 +548,7 @@ namespace meldenex.data.location
             Tile tile2;
             for (int i = 0; i < 6; ++i)
             {
-                tile2 = Neighboor(tile, (Direction)(byte)i);
+                tile2 = Neighboor(tile, (Direction)i);
                 if (tile2 != null && tile2.hasBuilding && tile2.building is ExtractorBuilding)
                 {
                     (tile2.building as ExtractorBuilding).RemoveDirectCargo(building);
@@ -565,7 +565,7 @@ namespace meldenex.data.location
             Tile tile2;
             for (int i = 0; i < 6; ++i)
             {
-                tile2 = Neighboor(tile, (Direction)(byte)i);
+                tile2 = Neighboor(tile, (Direction)i);
                 if (tile2 != null && tile2.hasBuilding && tile2.building is TrainTracks)
                 {
                     for (int m = trL; m >= 0; --m)
@@ -638,7 +638,7 @@ namespace meldenex.data.location
             ExtractorBuilding eb;
             for (int i = 0; i < 6; ++i)
             {
-                tile2 = Neighboor(tile, (Direction)(byte)i);
+                tile2 = Neighboor(tile, (Direction)i);
                 if (tile2 != null && tile2.hasBuilding)
                 {
                     if (building is Warehouse)
@@ -817,13 +817,13 @@ namespace meldenex.data.location
                 { Fields.LastPrestigeTime, lastPrestige.Ticks.ToString()},
                 { Fields.Seed, seed},
                 { Fields.Resets, resets},
-                { Fields.LifeTimeCash, (double)lifeTimeCash },
+                { Fields.LifeTimeCash, lifeTimeCash },
                 { Fields.RocketsLaunched, rocketsLaunched},
                 { Fields.CashSession, (double)cashSession},
                 { Fields.Cash, (double)cash},
                 { Fields.LastCashSpecial, lastSpecialLimit },
                 { Fields.CashSpecial, specialCash },
-                { Fields.BoostMultiplier, (int)boostLevels},
+                { Fields.BoostMultiplier, boostLevels},
                 { Fields.Keys, keys},
                 { Fields.KeysSession, keysSession }          
             };

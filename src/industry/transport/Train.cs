@@ -217,13 +217,13 @@ namespace meldenex.industry.transport
 
 					for (int i = 0; i < 6; ++i)
 					{
-						t1 = map.Neighboor(route[a].tile, (Direction)(byte)i);
+						t1 = map.Neighboor(route[a].tile, (Direction)i);
 						if (t1 == null || !(t1.building is ExtractorBuilding))
 							continue;
 
 						for (int j = 0; j < 6; ++j)
 						{
-							t2 = map.Neighboor(route[b].tile, (Direction)(byte)j);
+							t2 = map.Neighboor(route[b].tile, (Direction)j);
 							if (t2 != null && t2.hasBuilding && t2.building.HasCraftingRequirement(t1.building.GetProductionType()))
 								AddStop(old, t1.building as ExtractorBuilding, t2.building, route[a], route[b]);
 						}

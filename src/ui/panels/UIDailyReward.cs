@@ -39,7 +39,7 @@ namespace meldenex.ui.panels {
 
 			currentReward.transform.SetSiblingIndex(daysInARow);
 
-			string bonusString = Formater.FormatNumber((double)GameControl.game.map.cashSession * 0.123f, true);
+			string bonusString = Formater.FormatNumber(GameControl.game.map.cashSession * 0.123f, true);
 
 			Sprite sprite;
 			string dayString, reward;

@@ -167,8 +167,8 @@ namespace meldenex.ui.panels {
 
         public void TickUpdate() {
             storage.SetStorage(train.weight, train.weightLimit);
-            labelUpdateCost.text = Formater.FormatNumber((double) train.updateCost, true);
-            labelStorageGain.text = "+" + Formater.FormatNumber((double) (GameControl.game.values.GetTrainLimit(train.level + GameControl.game.GetBuyAmount(train.level)) - train.baseWeightLimit), true);
+            labelUpdateCost.text = Formater.FormatNumber(train.updateCost, true);
+            labelStorageGain.text = "+" + Formater.FormatNumber(GameControl.game.values.GetTrainLimit(train.level + GameControl.game.GetBuyAmount(train.level)) - train.baseWeightLimit, true);
             buttonUpdateTrain.interactable = train.updateCost <= GameControl.game.map.cash;
             if (train.stopsUpdated) {
                 UpdateCargoStop();
