@@ -54,7 +54,7 @@ namespace meldenex.industry
 
 			if (card.cardData.boostType == CardBoostType.Production)
 			{
-				management.productionBoost = card.percent;
+				management.productionBoost = card.multiplier;
 			}
 			else if (card.cardData.boostType == CardBoostType.Level)
 			{
@@ -67,7 +67,7 @@ namespace meldenex.industry
 			}
 			else if (card.cardData.boostType == CardBoostType.CoinBoost)
 			{
-				management.sellBoost = card.percent;
+				management.sellBoost = card.multiplier;
 			}
 			else if (card.cardData.boostType == CardBoostType.Storage)
 			{
@@ -77,12 +77,12 @@ namespace meldenex.industry
 				}
 				else
 				{
-					storage.SetLimitBoost(card.percent);
+					storage.SetLimitBoost(card.multiplier);
 				}
 			}
 			else if (card.cardData.boostType == CardBoostType.ResourcesIncrease)
 			{
-				tile.resource.IncreaseDepositsCard(card.percent);
+				tile.resource.IncreaseDepositsCard(card.multiplier);
 			}
 		}
 
@@ -120,7 +120,7 @@ namespace meldenex.industry
 			}
 			else if (card.cardData.boostType == CardBoostType.ResourcesIncrease)
 			{
-				tile.resource.RemoveDepositsCard(card.percent);
+				tile.resource.RemoveDepositsCard(card.multiplier);
 			}
 		}
 
@@ -240,25 +240,25 @@ namespace meldenex.industry
 
 		public void SendDirectTransfers()
 		{
-			int num;
+			int i;
 			if (reverseDirect)
 			{
-				num = 0;
-				while (num < directs)
+				i = 0;
+				while (i < directs)
 				{
-					SendDirectTransfer(directTransfer[num]);
-					num++;
+					SendDirectTransfer(directTransfer[i]);
+					i++;
 				}
 
 				reverseDirect = false;
 			}
 			else
 			{
-				num = directs - 1;
-				while (num >= 0)
+				i = directs - 1;
+				while (i >= 0)
 				{
-					SendDirectTransfer(directTransfer[num]);
-					num--;
+					SendDirectTransfer(directTransfer[i]);
+					i--;
 				}
 
 				reverseDirect = true;
@@ -351,7 +351,7 @@ namespace meldenex.industry
 
 			if (hasCard && card.cardData.boostType == CardBoostType.DecreaseCost)
 			{
-				updateCost *= card.percent;
+				updateCost *= card.multiplier;
 			}
 
 			management.SetLevel(level);

@@ -62,17 +62,17 @@ namespace meldenex.industry
 				}
 				else
 				{
-					factoryStorages[factoryResource.ingredient1.type].SetLimitBoost(card.percent);
+					factoryStorages[factoryResource.ingredient1.type].SetLimitBoost(card.multiplier);
 
 					if (factoryResource.doubleIngredients)
 					{
-						factoryStorages[factoryResource.ingredient2.type].SetLimitBoost(card.percent);
+						factoryStorages[factoryResource.ingredient2.type].SetLimitBoost(card.multiplier);
 					}
 				}
 			}
 			else if (card.cardData.boostType == CardBoostType.Materials)
 			{
-				materialBoost = card.percent;
+				materialBoost = card.multiplier;
 				UpdateAmounts();
 			}
 		}
@@ -332,12 +332,12 @@ namespace meldenex.industry
 				return;
 			}
 
-			Storage storage = factoryStorages[factoryResource.ingredient1.type];
-			storage.SetLimit(craftingAmount1 * GameControl.game.values.FactoryCraftingBuffer);
+			Storage ingredientStorage = factoryStorages[factoryResource.ingredient1.type];
+			ingredientStorage.SetLimit(craftingAmount1 * GameControl.game.values.FactoryCraftingBuffer);
 			if (factoryResource.doubleIngredients)
 			{
-				storage = factoryStorages[factoryResource.ingredient2.type];
-				storage.SetLimit(craftingAmount2 * GameControl.game.values.FactoryCraftingBuffer);
+				ingredientStorage = factoryStorages[factoryResource.ingredient2.type];
+				ingredientStorage.SetLimit(craftingAmount2 * GameControl.game.values.FactoryCraftingBuffer);
 			}
 		}
 

@@ -44,7 +44,7 @@ namespace meldenex.industry
 
 			if (card.cardData.boostType == CardBoostType.Colonists)
 			{
-				launchBoost = card.percent;
+				launchBoost = card.multiplier;
 			}
 			else if (card.cardData.boostType == CardBoostType.Time)
 			{

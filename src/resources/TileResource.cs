@@ -29,14 +29,14 @@ namespace meldenex.resources {
             return depleted;
         }
 
-        public void IncreaseDepositsCard(float percent) {
+        public void IncreaseDepositsCard(float multiplier) {
             if (!unlimited)
-                remainingDeposits = (long)(remainingDeposits * percent);
+                remainingDeposits = (long)(remainingDeposits * multiplier);
         }
 
-        public void RemoveDepositsCard(float percent) {
+        public void RemoveDepositsCard(float multiplier) {
             if (!unlimited)
-                remainingDeposits = (long)(remainingDeposits / percent);
+                remainingDeposits = (long)(remainingDeposits / multiplier);
         }
 
         public Dictionary<string, object> Serialize() {

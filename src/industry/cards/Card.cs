@@ -10,7 +10,7 @@ namespace meldenex.industry.cards
 {
 	public class Card
 	{
-		public float percent;
+		public float multiplier;
 		public int usages;
 		public int maxUsages;
 
@@ -22,7 +22,7 @@ namespace meldenex.industry.cards
 			this.maxUsages = maxUsages;
 			usages = 0;
 
-			percent = 0;
+			multiplier = 0;
 			switch (cardData.boostType)
 			{
 				//INCREASES
@@ -35,18 +35,18 @@ namespace meldenex.industry.cards
 				case CardBoostType.Storage:
 				case CardBoostType.ResourcesIncrease:
 				case CardBoostType.Colonists:
-					percent = 1 + (cardData.amount / 100f);
+					multiplier = 1 + (cardData.amount / 100f);
 					break;
                 
 				//DECREASE
 				case CardBoostType.DecreaseCost:
 				case CardBoostType.Materials:
-					percent = 1 - (cardData.amount / 100f);
+					multiplier = 1 - (cardData.amount / 100f);
 					break;
 
 				//CARD MULTIPLIER
 				case CardBoostType.CoinBoost:
-					percent = 1 + (cardData.amount / 100f);
+					multiplier = 1 + (cardData.amount / 100f);
 					break;
 			}
 		}

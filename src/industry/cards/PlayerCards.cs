@@ -64,14 +64,14 @@ namespace meldenex.industry.cards
 
 		public void AddCard(string cardID)
 		{
-			CardEntry t = GameControl.game.values.cards.GetCard(cardID);
-			if(!t.Equals(default(CardEntry)))
+			CardEntry entry = GameControl.game.values.cards.GetCard(cardID);
+			if(!entry.Equals(default(CardEntry)))
 			{
-				if (!ownedCards.ContainsKey(t.cardID)) {
-					ownedCards[t.cardID] = new Card(t, 0);
-					ownedCardsList.Add(ownedCards[t.cardID]);
+				if (!ownedCards.ContainsKey(entry.cardID)) {
+					ownedCards[entry.cardID] = new Card(entry, 0);
+					ownedCardsList.Add(ownedCards[entry.cardID]);
 				}
-				ownedCards[t.cardID].IncreaseUsages();
+				ownedCards[entry.cardID].IncreaseUsages();
 			}
 		}
 
@@ -82,12 +82,12 @@ namespace meldenex.industry.cards
 				return;
 			}
 
-			CardEntry card = GameControl.game.values.cards.GetCard(cardID);
+			CardEntry cardData = GameControl.game.values.cards.GetCard(cardID);
 
-			if (ownedCards[card.cardID].ActivateCard(receiver))
+			if (ownedCards[cardData.cardID].ActivateCard(receiver))
 			{
-				receiver.ActivateCard(ownedCards[card.cardID]);
-				if (card.buildingType != BuildingType.Train)
+				receiver.ActivateCard(ownedCards[cardData.cardID]);
+				if (cardData.buildingType != BuildingType.Train)
 				{
 					Tile t = GameControl.game.currentTile;
 					GameControl.game.SelectNone();

@@ -186,10 +186,10 @@ namespace meldenex.industry.transport
 			switch (card.cardData.boostType)
 			{
 				case CardBoostType.Storage:
-					weightLimit = card.cardData.amount == -1 ? long.MaxValue : (long)(baseWeightLimit * card.percent);
+					weightLimit = card.cardData.amount == -1 ? long.MaxValue : (long)(baseWeightLimit * card.multiplier);
 					break;
 				case CardBoostType.DecreaseCost:
-					updateCost *= card.percent;
+					updateCost *= card.multiplier;
 					break;
 				case CardBoostType.Speed:
 					speed += card.cardData.amount / 100f;
