@@ -334,7 +334,7 @@ namespace meldenex.data.location
             return null;
         }
 
-        public virtual Area GetAreaId(int aid)
+        public virtual Area GetAreaById(int aid)
         {
             return null;
         }
@@ -1015,8 +1015,7 @@ namespace meldenex.data.location
 
             if (data.TryGetValue(Fields.TechPoints, out obj))
             {
-                GameData gd = GameControl.game.gameData;
-                gd.techPoints += Convert.ToDouble(obj);
+                GameControl.game.gameData.techPoints += Convert.ToDouble(obj);
             }
 
             if (data.TryGetValue(Fields.Keys, out obj))
@@ -1062,14 +1061,14 @@ namespace meldenex.data.location
 
                 SetTile(tile);
 
-                GetAreaId(Convert.ToInt32(objData[Fields.AreaType])).AddTile(tile);
+                GetAreaById(Convert.ToInt32(objData[Fields.AreaType])).AddTile(tile);
                 idTiles[tile.id] = tile; //Add tile into map
             }
         }
 
-        private void LoadRawTiles(string objList)
+        private void LoadRawTiles(string rawTiles)
         {
-            string[] arrRaws = objList.Split(',');
+            string[] arrRaws = rawTiles.Split(',');
             int tilesAmount = arrRaws.Length / 8;
             int offset;
 
@@ -1103,7 +1102,7 @@ namespace meldenex.data.location
 
                 SetTile(tile);
 
-                GetAreaId(areaId).AddTile(tile);
+                GetAreaById(areaId).AddTile(tile);
                 idTiles[tile.id] = tile; //Add tile into map
             }
         }

@@ -34,8 +34,7 @@ namespace meldenex.data.location
 		public override void InitMap()
 		{
 			AddArea(AreaType.StartArea, 1, 0, 0);
-			Area area = GetArea(0, 0);
-			ExploreArea(area);
+			ExploreArea(GetArea(0, 0));
 		}
 
 		public void ExploreArea(Area area)
@@ -262,7 +261,7 @@ namespace meldenex.data.location
 			return GetAreaRow(row)[col];
 		}
 
-		public override Area GetAreaId(int aid)
+		public override Area GetAreaById(int aid)
 		{
 			return idAreas[aid];
 		}
@@ -349,7 +348,7 @@ namespace meldenex.data.location
 				for (int i = 0; i < count; i++)
 				{
 					Dictionary<string, object> areaData = list[i] as Dictionary<string, object>;
-					Area area = GetAreaId(Convert.ToInt32(areaData[Fields.Id]));
+					Area area = GetAreaById(Convert.ToInt32(areaData[Fields.Id]));
 
 					if (!area.explored)
 					{
