@@ -4,7 +4,7 @@ using GameServer;
 
 namespace meldenex.control.platforms {
     public class GameSparksControl: MonoBehaviour {
-        const int ZeppelinSeconds = 480;
+        public const int ZeppelinSeconds = 480;
 
         // The game server, which the host connects.
         public Server server;

@@ -167,9 +167,9 @@ namespace meldenex.ui.panels {
                 item.gameObject.SetActive(true);
                 return item;
             } else {
-                var c = Object.Instantiate(CellTemplate);
-                c.transform.SetParent(VList.transform, false);
-                return c.GetComponent<UICreateBuildingType>();
+                var cell = Object.Instantiate(CellTemplate);
+                cell.transform.SetParent(VList.transform, false);
+                return cell.GetComponent<UICreateBuildingType>();
             }
         }
 

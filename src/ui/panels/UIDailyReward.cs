@@ -43,7 +43,7 @@ namespace meldenex.ui.panels {
 
 			Sprite sprite;
 			string dayString, reward;
-			bool animate;
+			bool isBonus;
 			UIDailyRewardSlot item;
 
 			int i;
@@ -53,20 +53,20 @@ namespace meldenex.ui.panels {
 				if(ix==2 || ix==5) {
 					sprite = RewardCrystal;
 					reward = ix==2?"x 1":"x 2";
-					animate = false;
+					isBonus = false;
 				} else if(ix==7) {
 					sprite = RewardCola;
 					reward = "10";
-					animate = false;
+					isBonus = false;
 				} else {
 					sprite = RewardGold;
 					reward = "Bonus!";
-					animate = true;
+					isBonus = true;
 				}
 				dayString = (ix + 1).ToString();
 				if(ix < daysInARow) {
 					item.Setup(sprite, dayString, "Collected!");
-				} else if(ix == daysInARow && animate != false) {
+				} else if(ix == daysInARow && isBonus != false) {
 					item.Setup(sprite, dayString, bonusString);
 				} else {
 					item.Setup(sprite, dayString, reward);

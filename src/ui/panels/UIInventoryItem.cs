@@ -13,8 +13,7 @@ namespace meldenex.ui.panels {
 		public TextMeshProUGUI description;
 
 		public void Setup(BuildingResource resource) {
-			ResourceType type = resource.type;
-			switch(type) {
+			switch(resource.type) {
 				case ResourceType.Passenger:
 					title.text = "Passenger";
 					description.text = "For City " + resource.id;

@@ -37,8 +37,8 @@ namespace meldenex.ui.panels {
 			newName.onValueChanged.AddListener(OnChange);
 		}
 
-		void OnChange(string arg0) {
-			confirm.interactable = arg0.Length > 0;
+		void OnChange(string text) {
+			confirm.interactable = text.Length > 0;
 		}
 
 		public void Open(string name) {

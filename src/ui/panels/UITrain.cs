@@ -292,14 +292,14 @@ namespace meldenex.ui.panels {
         private void CreatePath() {
             train.CreatePath(route);
 
-            var itemsCount = route.Count;
-            var stopItems = TrainStationItems.Count;
-            for (int c = 0; c < stopItems; c ++) {
+            var routeCount = route.Count;
+            var stationItemCount = TrainStationItems.Count;
+            for (int c = 0; c < stationItemCount; c ++) {
                 TrainStationItems[c].ShowWarning(false);
                 if (TrainStationItems[c].station != null)
                     _hexStations[TrainStationItems[c].station].ShowWarning(false);
             }
-            if (itemsCount <= 1) {
+            if (routeCount <= 1) {
                 UpdateStops();
                 return;
             }
@@ -308,11 +308,11 @@ namespace meldenex.ui.panels {
             if (train.hasPath && train.path[train.pathL - 1] != train.route[train.route.Count - 1].tile ) {
                 TrainStation from = route[0];
                 List<Tile> path;
-                for (int b = 1; b < itemsCount; b++) {
+                for (int b = 1; b < routeCount; b++) {
                     TrainStation to = route[b];
                     path = GameControl.game.map.FindPath(from.tile, to.tile);
                     if (path == null || path.Count == 0) {
-                        for (int c = 0; c < stopItems; c ++) {
+                        for (int c = 0; c < stationItemCount; c ++) {
                             if (TrainStationItems[c].station == to) {
                                 TrainStationItems[c].ShowWarning();
                                 _hexStations[to].ShowWarning();
@@ -373,11 +373,11 @@ namespace meldenex.ui.panels {
             }
             int from = Mathf.Max(0, Mathf.Min(route.Count, reorderEvent.FromIndex));
 
-            TrainStation replaced = route[from];
+            TrainStation moved = route[from];
             route.RemoveAt(from);
 
             int to = Mathf.Max(0, Mathf.Min(route.Count, reorderEvent.ToIndex));
-            route.Insert(to, replaced);
+            route.Insert(to, moved);
 
             CreatePath();
         }

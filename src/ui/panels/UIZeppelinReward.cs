@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using meldenex.control;
+using meldenex.control.platforms;
 using meldenex.data;
 using meldenex.ui.components;
 using meldenex.utils;
@@ -52,11 +53,11 @@ namespace meldenex.ui.panels {
                 if (elapsedLast == 0) {
                     WatchAdLabel.text = "Spin Not\nAvailable";
                 } else {
-                    WatchAdLabel.text = "Next Spin\nin " + Formater.FormatTimeSingle(480 - elapsedLast);
+                    WatchAdLabel.text = "Next Spin\nin " + Formater.FormatTimeSingle(GameSparksControl.ZeppelinSeconds - elapsedLast);
                 }
                 WatchAd.interactable = false;
                 if (refresh != null) refresh.Kill();
-                refresh = DOVirtual.DelayedCall(480 - elapsedLast, OnRefresh);
+                refresh = DOVirtual.DelayedCall(GameSparksControl.ZeppelinSeconds - elapsedLast, OnRefresh);
             }
         }
 
@@ -72,28 +73,28 @@ namespace meldenex.ui.panels {
         }
 
         public void OnRewardCollected(bool available, string reward, int elapsedLast = 0) {
-            int deg = 0;
+            int sector = 0;
             if (available) {
                 switch (reward) {
                     case "TC1":
                         Reward2.icon.sprite = SpriteCrystal;
                         Reward2.label.text = "+1";
-                        deg = 2;
+                        sector = 2;
                         break;
                     case "COLA10":
                         Reward2.icon.sprite = SpriteColas;
                         Reward2.label.text = "+10";
-                        deg = 6;
+                        sector = 6;
                         break;
                     default :
                         Reward2.icon.sprite = SpriteGold;
                         Reward2.label.text = Formater.FormatNumber(GameControl.game.map.cashSession * 0.07f, true);
                         do {
-                            deg = UnityEngine.Random.Range(0, 8);
-                        } while (deg == 2 || deg == 6);
+                            sector = UnityEngine.Random.Range(0, 8);
+                        } while (sector == 2 || sector == 6);
                         break;
                 }
-                var angle = fullCircles*360 + deg*45 + 5 + UnityEngine.Random.Range(10f,30f);
+                var angle = fullCircles*360 + sector*45 + 5 + UnityEngine.Random.Range(10f,30f);
                 Wheel.transform.DORotate(new Vector3(0, 0, angle), 5f, RotateMode.FastBeyond360).SetEase(Ease.OutQuad).OnComplete(ShowReward);
                 DOVirtual.Float(0, -fullCircles*355, 4.9f, OnLightTurn).SetEase(Ease.Linear);
                 Light.SetActive(true);
