@@ -88,7 +88,7 @@ namespace meldenex.ui
 			{
 				double cash = GameControl.game.map.cash;
 				
-				//__extract base data
+				//Money per second
 				labelMoneyPS.text = buildingData.management.lastMoneyPS.FormatNumber(true);
 				bool canUpdate = cash >= buildingData.updateCost;
 				
@@ -108,7 +108,7 @@ namespace meldenex.ui
 				labelProductionPS.text = buildingData.lastTickProduced.FormatNumber(true);
 				productionLine.UpdateProduction(buildingData.lastTickProduced);
 				
-				//__check _icon
+				//Off icon
 				offIcon.SetActive(buildingData.mode == BuildingMode.Off);
 				
 				//Buidling Data
@@ -153,14 +153,14 @@ namespace meldenex.ui
 			
 			buildingModeSlider.value = (int)buildingData.mode;
 			
-			//__check _icon
+			//Off icon
 			offIcon.SetActive(buildingData.mode == BuildingMode.Off);
 			
-			//__texture
+			//Resource icon
 			icon.sprite = GameControl.game.values.resourceIcons.ResolveType(buildingData.resource.type);
 									
 		
-			//__update _info
+			//Update cost, gain and level
 			labelUpdateCost.text = buildingData.updateCost.FormatNumber(true);
 			labelUpdateProduction.text = "+" + GameControl.game.GetBuyAmount(buildingData.level).FormatNumber(true);
 			Level.text = buildingData.level.FormatNumber(true);

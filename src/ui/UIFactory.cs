@@ -121,7 +121,7 @@ namespace meldenex.ui
 
 			buildingModeSlider.value = (int)buildingData.mode;
 			
-			//__check _icon
+			//Off icon
 			offIcon.SetActive(buildingData.mode == BuildingMode.Off);
 					
 			icon.sprite = GameControl.game.values.resourceIcons.ResolveType(buildingData.resource.type);
@@ -129,7 +129,7 @@ namespace meldenex.ui
 			productionLine.SetIcon(icon.sprite);
 			productionLine.UpdateProduction(buildingData.lastTickProduced);
 		
-			//__update _info
+			//Update cost, gain and level
 			labelUpdateCost.text = buildingData.updateCost.FormatNumber(true);
 			labelUpdateProduction.text = "+" + GameControl.game.GetBuyAmount(buildingData.level).FormatNumber(true);
 			Level.text = buildingData.level.FormatNumber(true);
