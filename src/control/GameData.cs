@@ -173,9 +173,9 @@ namespace meldenex.control {
             if (!GameControl.game.cards.loadedOnLine && data.TryGetValue(Fields.Card, out obj)) {
 
                 List<string> list = new List<string>();
-                List<object> tempList = obj as List<object>;
-                for (int i = tempList.Count - 1; i >= 0; i--) {
-                    list.Add(tempList[i].ToString());
+                List<object> savedCards = obj as List<object>;
+                for (int i = savedCards.Count - 1; i >= 0; i--) {
+                    list.Add(savedCards[i].ToString());
 
                 }
                 if (list != null) {

@@ -2,14 +2,13 @@ using System;
 using DG.Tweening;
 using UnityEngine;
 using meldenex.control;
+using meldenex.control.platforms;
 using meldenex.data.location;
 using meldenex.utils;
 
 namespace meldenex.map {
     // Crosses the explored map each time a wheel spin is due; a tap pays gold and opens the zeppelin reward.
     public class Zeppelin: MonoBehaviour {
-        private const int SpinSeconds = 480;
-
         public SpriteRenderer sprite;
 
         public void SetOff() {
@@ -20,7 +19,7 @@ namespace meldenex.map {
         // From one corner of the explored map to the opposite one, on a random heading: NE, SE, NW or SW.
         private void OnSpinChecked(bool available, string reward, int elapsed) {
             if (!available) {
-                DOVirtual.DelayedCall(SpinSeconds - elapsed, SetOff);
+                DOVirtual.DelayedCall(GameSparksControl.ZeppelinSeconds - elapsed, SetOff);
                 return;
             }
             float left = float.MaxValue, right = float.MinValue, bottom = float.MaxValue, top = float.MinValue;
@@ -39,7 +38,7 @@ namespace meldenex.map {
             sprite.sprite = GameControl.game.values.graphicAssets.GetZeppelin(heading);
             transform.position = new Vector3(east ? left : right, north ? bottom : top, 0f);
             gameObject.SetActive(true);
-            transform.DOMove(new Vector3(east ? right : left, north ? top : bottom, 0f), SpinSeconds).SetEase(Ease.Linear).OnComplete(SetOff);
+            transform.DOMove(new Vector3(east ? right : left, north ? top : bottom, 0f), GameSparksControl.ZeppelinSeconds).SetEase(Ease.Linear).OnComplete(SetOff);
         }
 
         // A tap: gold at the wheel's rate, shown as the zeppelin reward's first reward.

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using GameServer;
 using meldenex.control;
+using meldenex.control.platforms;
 using meldenex.data;
 using meldenex.data.location;
 using meldenex.example;
@@ -136,7 +137,7 @@ namespace meldenex.tests {
             zeppelin.GetSecondReward();
             Assert.Equal("Not Available", zeppelin.WatchAdLabel.text);
 
-            server.clock = () => DateTime.Now.AddSeconds(480);
+            server.clock = () => DateTime.Now.AddSeconds(GameSparksControl.ZeppelinSeconds);
             zeppelin.Close.onClick.Invoke();
             zeppelin.Open("1");
             Assert.True(zeppelin.WatchAd.interactable);

@@ -23,7 +23,7 @@ namespace meldenex.tests {
             Area start = map.GetArea(0, 0);
 
             Assert.True(start.explored);
-            Assert.Equal(13 * 13, start.tiles.Count);
+            Assert.Equal(StoryMap.AREA_WIDTH * StoryMap.AREA_HEIGHT, start.tiles.Count);
             Assert.All(start.tiles, t => Assert.Contains(t.baseResource.type, game.values.earthValues.rawMaterials));
             Assert.All(start.tiles, t => Assert.Equal(t.friendlinessLevel <= 2 || AStar.Distance(t, start.metropolis.tile) == 1, t.hasAccess));
             Assert.Same(start.metropolis, map.GetTile(0, 0).building);
@@ -69,7 +69,7 @@ namespace meldenex.tests {
             Assert.True(west.explored);
             Assert.Equal(0, map.keys);
             Assert.Same(west.metropolis, map.GetTile(0, -13).building);
-            Assert.Equal(13 * 13, west.tiles.Count);
+            Assert.Equal(StoryMap.AREA_WIDTH * StoryMap.AREA_HEIGHT, west.tiles.Count);
             Assert.Equal(8, map.idAreas.Count);
             Assert.Equal(3, east.level);
 

@@ -173,7 +173,7 @@ namespace meldenex.assets.values {
 			cards = new Dictionary<string, CardEntry>();
 			cardsList = new List<CardEntry>();
 
-			fgCSVReader.LoadFromString(cardData.text, ParseResource);
+			fgCSVReader.LoadFromString(cardData.text, ParseCard);
 		}
 
 		public CardEntry GetCard(string cardID) {
@@ -185,7 +185,7 @@ namespace meldenex.assets.values {
 			return cards[cardID];
 		}
 
-		private void ParseResource(int line_index, List<string> line) {
+		private void ParseCard(int line_index, List<string> line) {
 			Nullable<BuildingType> building = null;
 			Nullable<CardBoostType> boost = null;
 			Nullable<CardRarityType> rarity = null;

@@ -24,8 +24,6 @@ namespace meldenex.assets.values {
 		}
 
 		private void ParseResource(int line_index, List<string> line) {
-			FabricatorResource resource;
-
 			Nullable<ResourceType> first = (ResourceType)Enum.Parse(enumType, line[0]);
 			Nullable<ResourceType> second = (ResourceType)Enum.Parse(enumType, line[2]);
 			Nullable<ResourceType> third = (ResourceType)Enum.Parse(enumType, line[4]);
@@ -36,12 +34,10 @@ namespace meldenex.assets.values {
 				ResourceType thirdType = third.Value;
 
 				
-				resource = new FabricatorResource(firstType, 
+				fabricatorResources[firstType] = new FabricatorResource(firstType, 
 					new ResourceQuantity(ResourceType.Engineer, int.Parse(line[1])), 
 					new ResourceQuantity(secondType, int.Parse(line[3])), 
 					new ResourceQuantity(thirdType, int.Parse(line[5])));
-
-				fabricatorResources[firstType] = resource;
 			}
 		}
 	}
